@@ -1,0 +1,47 @@
+using Cinemachine;
+using System.Linq;
+using UnityEngine;
+// 在编辑器模式下生效
+[ExecuteInEditMode]
+public class PixelDensityVCamera : MonoBehaviour {
+    /// <summary>
+    /// Same values and rule as PixelDensityCamera, applied to the Cinemachine lens instead.
+    /// </summary>
+    private int[] ppusList = new int[] { 16, 20, 25, 32, 40, 50, 64, 80, 100 };
+
+    /// <summary>
+    /// 指定摄像机尺寸，根据目标尺寸和屏幕密度算出正交摄像机尺寸
+    /// 使像素点满足整数倍
+    /// </summary>
+    public float targetSize = 8;
+
+
+    void Start()
+    {
+        ChangeOrthographicSize();
+    }
+
+    // 距离屏幕的像素密度比较近的像素密度
+    private float ProxmitPPU(float cameraSize)
+    {
+        // 计算最合适的PPU
+        float temp = 60;
+
+        // 先计算一个PPU
+        temp = Screen.height / (cameraSize * 2f);
+
+        // 阶级排列这些PPU
+        // 这些ppu和temp相差很接近的那个
+        temp = ppusList.OrderByDescending(x => Mathf.Abs(x - temp)).Last();
+
+        return temp;
+    }
+
+    void ChangeOrthographicSize()
+    {
+        // 最适合的pixelpery unit大小
+        float ppu = ProxmitPPU(targetSize);
+        // Set only at Start, so a resolution change needs a restart to take effect.
+        GetComponent<CinemachineVirtualCamera>().m_Lens.OrthographicSize= Screen.height / ppu / 2f;
+    }
+}
