@@ -1,0 +1,258 @@
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (messages, coroutines).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+        internal bool m_Awoken, m_EnableCalled;
+
+        public Component() { m_GameObject = GameObject.s_Owner; }
+
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.transform;
+        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+        public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
+        public bool CompareTag(string t) => m_GameObject.tag == t;
+
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
+        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(List<T> results) => m_GameObject.GetComponentsInChildren(results);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
+        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(methodName, value, options);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.BroadcastMessage(methodName, value, options);
+
+        // Engine-side hooks for built-in components (colliders, cameras, ...).
+        internal virtual void OnEngineEnable() { }
+        internal virtual void OnEngineDisable() { }
+        internal virtual void OnEngineDestroy() { }
+
+        internal void DoAwake()
+        {
+            if (m_Awoken || m_Destroyed) return;
+            m_Awoken = true;
+            Messages.Call(this, "Awake");
+        }
+        internal void DoEnable()
+        {
+            if (m_EnableCalled || m_Destroyed) return;
+            m_EnableCalled = true;
+            OnEngineEnable();
+            Messages.Call(this, "OnEnable");
+        }
+        internal void DoDisable()
+        {
+            if (!m_EnableCalled) return;
+            m_EnableCalled = false;
+            OnEngineDisable();
+            Messages.Call(this, "OnDisable");
+        }
+        internal void DoDestroy()
+        {
+            if (m_Destroyed) return;
+            OnEngineDestroy();
+            if (m_Awoken) Messages.Call(this, "OnDestroy");
+        }
+
+        internal override void DestroyNow()
+        {
+            if (m_Destroyed) return;
+            DoDisable();
+            if (this is MonoBehaviour mb) mb.StopAllCoroutines();
+            DoDestroy();
+            m_GameObject?.m_Components.Remove(this);
+            MarkDestroyed();
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] internal bool m_Enabled = true;
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (m_GameObject == null || !m_GameObject.Live || !m_GameObject.activeInHierarchy) return;
+                if (value) { DoAwake(); DoEnable(); } else DoDisable();
+            }
+        }
+        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Started;
+        internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
+
+        public MonoBehaviour() { Host.s_Behaviours.Add(GetInstanceID(), this); }
+
+        public bool useGUILayout { get; set; } = true;
+        public static void print(object message) => Debug.Log(message);
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (m_GameObject == null || !m_GameObject.activeInHierarchy || m_Destroyed)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine);
+            m_Coroutines.Add(co);
+            Host.s_Coroutines.Add(co);
+            co.Advance();
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Messages.Find(GetType(), methodName);
+            if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
+            var co = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
+            if (co != null) co.m_MethodName = methodName;
+            return co;
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.Stop(); }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in m_Coroutines.ToArray()) if (co.m_Root == routine) co.Stop();
+        }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var co in m_Coroutines.ToArray()) if (co.m_MethodName == methodName) co.Stop();
+        }
+        public void StopAllCoroutines() { foreach (var co in m_Coroutines.ToArray()) co.Stop(); }
+
+        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time, -1));
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(InvokeLater(methodName, time, repeatRate));
+        public void CancelInvoke() { foreach (var co in m_Coroutines.ToArray()) if (co.m_Invoke != null) co.Stop(); }
+        public void CancelInvoke(string methodName) { foreach (var co in m_Coroutines.ToArray()) if (co.m_Invoke == methodName) co.Stop(); }
+        IEnumerator InvokeLater(string methodName, float time, float repeat)
+        {
+            Coroutine.s_Current.m_Invoke = methodName;
+            if (time > 0) yield return new WaitForSeconds(time); else yield return null;
+            do
+            {
+                Messages.Call(this, methodName);
+                if (repeat < 0) yield break;
+                yield return new WaitForSeconds(repeat);
+            } while (true);
+        }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal static Coroutine s_Current;
+        internal readonly MonoBehaviour m_Owner;
+        internal readonly IEnumerator m_Root;
+        internal string m_MethodName, m_Invoke;
+        readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        object m_Wait;
+        float m_Until;
+        internal int m_LastFrame = -1;
+        internal bool m_Done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator root) { m_Owner = owner; m_Root = root; m_Stack.Push(root); }
+
+        internal void Stop()
+        {
+            m_Done = true;
+            m_Owner.m_Coroutines.Remove(this);
+        }
+
+        // Runs the routine up to its next yield that waits (called once a frame by the host).
+        internal void Advance()
+        {
+            if (m_Done) return;
+            m_LastFrame = Time.frameCount;
+            if (m_Wait is WaitForSeconds && Time.time < m_Until - 1e-5f) return;
+            if (m_Wait is Coroutine c && !c.m_Done) return;
+            if (m_Wait is AsyncOperation op && !op.isDone) return;
+            m_Wait = null;
+            var prev = s_Current;
+            s_Current = this;
+            try
+            {
+                while (!m_Done)
+                {
+                    IEnumerator top = m_Stack.Peek();
+                    bool moved;
+                    try { moved = top.MoveNext(); }
+                    catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                    if (!moved)
+                    {
+                        m_Stack.Pop();
+                        if (m_Stack.Count == 0) { Stop(); return; }
+                        continue;
+                    }
+                    object cur = top.Current;
+                    if (cur is IEnumerator nested) { m_Stack.Push(nested); continue; }
+                    if (cur is WaitForSeconds w) { m_Wait = w; m_Until = Time.time + w.m_Seconds; return; }
+                    if (cur is Coroutine || cur is AsyncOperation) { m_Wait = cur; return; }
+                    return; // null, WaitForEndOfFrame, WaitForFixedUpdate, anything else: next frame
+                }
+            }
+            finally { s_Current = prev; }
+        }
+    }
+
+    // Finds and calls engine messages (any access level, inherited), cached per type.
+    internal static class Messages
+    {
+        static readonly Dictionary<(Type, string), MethodInfo> s_Cache = new Dictionary<(Type, string), MethodInfo>();
+
+        internal static MethodInfo Find(Type type, string name)
+        {
+            lock (s_Cache)
+            {
+                if (s_Cache.TryGetValue((type, name), out var m)) return m;
+                for (Type k = type; k != null && k != typeof(MonoBehaviour) && k != typeof(ScriptableObject) && k != typeof(object); k = k.BaseType)
+                {
+                    foreach (var mi in k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition && (m == null || mi.GetParameters().Length > 0))
+                            m = mi;
+                    if (m != null) break;
+                }
+                return s_Cache[(type, name)] = m;
+            }
+        }
+
+        internal static bool Has(Type type, string name) => Find(type, name) != null;
+
+        internal static void Call(Object target, string name, object arg = null)
+        {
+            if (!(target is MonoBehaviour) && !(target is ScriptableObject)) return;
+            var m = Find(target.GetType(), name);
+            if (m == null) return;
+            try
+            {
+                object result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+                if (result is IEnumerator e && target is MonoBehaviour mb && name == "Start") mb.StartCoroutine(e);
+            }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (ArgumentException e) { Debug.LogException(e); }
+        }
+    }
+}
