@@ -58,10 +58,6 @@ public class AdsButtonObservable : MonoBehaviour
     {
         if (item1 == AdsState.Closed)
         {
-            // This emits once here and again below, so a rewarded close yields true twice and Skip
-            // or Error yields false twice; newRound yields one false.
-            rewardSignal.OnNext(item2 == AdsResult.Rewarded);
-            
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(adsType);

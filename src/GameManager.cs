@@ -11,7 +11,7 @@ public class GameManager : MonoBehaviour
     public MapDispatch mapDispatch;
     public GameStatus gameStatus;
     public ItemDic itemDic;
-    public WeaponDic WeaponDic;
+    public ItemDic WeaponDic;
     public I18n i18nDic;
     public LocalPlayerValue localPlayer;
     public LevelModel levelModel;

@@ -21,7 +21,7 @@ public class MainManager : MonoBehaviour
     public GameStatus gameStatus;
     public FloatValue bossHp;
     public ItemDic itemDic;
-    public WeaponDic weaponDic;
+    public ItemDic weaponDic;
     public ItemDic itemAndWeaponDic;
     public I18n i18nDic;
     public StartShowCfgValue showStream;
@@ -29,6 +29,7 @@ public class MainManager : MonoBehaviour
     public BoolValue isSingleMode;
     public WeaponCfg defaultWeapon;
     public GameObject announceObj;
+    public LoginPrizeCfg loginPrizeCfg;
 
     public string testDay = string.Empty;
 
@@ -37,6 +38,7 @@ public class MainManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         Instance = this;
         LoadConfig();
+        CheckLoginDay();
         gameStatus.Init();
         itemDic.Init();
         weaponDic.Init();
@@ -272,6 +274,20 @@ public class MainManager : MonoBehaviour
     {
         DataStore.LoadFromJSONorDefault(dataStoreTemple);
         DataStoreLogin.LoadFromJSONorDefault(loginStoreTemple);
+    }
+
+    /// <summary>
+    /// A new login day (testDay where set) gives that day's gold and the frames of all prize days so
+    /// far; days past the prize table keep its last day.
+    /// </summary>
+    void CheckLoginDay()
+    {
+        var login = DataStoreLogin.Instance;
+        if (login.CheckDayPass(string.IsNullOrEmpty(testDay) ? DateTime.Now.ToString() : testDay))
+        {
+            int day = Mathf.Min(login.loginDayCount, loginPrizeCfg.prizes.Length);
+            login.SaveInitData(loginPrizeCfg.prizes[day - 1].gold, loginPrizeCfg.GetInitWeaponFrameNum(day));
+        }
     }
 
     #endregion

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public enum PlayerMoveType
 {
-    onShip, onFoot
+    onMobile, onFoot
 }
 
 [CreateAssetMenu(fileName = "MapCfg", menuName = "Data/MapCfg", order = 0)]

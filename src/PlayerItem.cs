@@ -67,7 +67,7 @@ public class PlayerItem : MonoBehaviour
         cfg.OnAdd(this, itemCountDic[cfg.id].num.Value);
         PlaySound(cfg.getSound);
         ShowDesc(cfg);
-        if (cfg.type == ItemCfg.Type.eat)
+        if (cfg.type == ItemType.eat)
         {
             eatItemCfg.prop.SetValueAndForceNotify(cfg);
         }

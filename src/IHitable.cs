@@ -1,0 +1,7 @@
+/// <summary>
+/// Something an enemy can hit, such as the player.
+/// </summary>
+public interface IHitable
+{
+    void OnHit(float attack);
+}
