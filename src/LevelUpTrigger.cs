@@ -12,7 +12,7 @@ public class LevelUpTrigger : MonoBehaviour
         PlayerControl c = GetComponentInParent<PlayerControl>();
         // Pairs each level with the previous one, so the difference is positive only when the
         // level goes up.
-        c.cfgCtrl.playerLevel.CombineLatest(c.cfgCtrl.playerLevel.Skip(1), (a, b) => a - b )
+        c.cfgCtrl.playerLevel.Zip(c.cfgCtrl.playerLevel.Skip(1), (a, b) => b - a)
             .Where(n => n > 0)
             .Subscribe(l => OnLevelUp(l));
         

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Animator with parameters and a small state machine that runs
-// StateMachineBehaviour.OnStateEnter/OnStateExit (the controller is built by the host).
+// Stand-in for the Unity engine (UnityEngine): Animator (parameters, a host-built state machine running StateMachineBehaviours).
 using System;
 using System.Collections.Generic;
 using System.Linq;

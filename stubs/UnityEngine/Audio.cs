@@ -70,11 +70,6 @@ namespace UnityEngine
         internal override void OnEngineDisable() => m_Playing = false;
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1;
-        public static bool pause;
-    }
 }
 
 namespace UnityEngine.Audio

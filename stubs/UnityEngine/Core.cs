@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Time, Debug, Application, Screen, PlayerPrefs, ScriptableObject,
-// yield instructions, AsyncOperation, Resources and the script attributes.
+// Stand-in for the Unity engine (UnityEngine): Time, Debug, Application, Screen, PlayerPrefs, ScriptableObject, yields, Resources, attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,7 +80,7 @@ namespace UnityEngine
             {
                 if (s_DataPath == null)
                 {
-                    s_DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-data");
+                    s_DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
                     System.IO.Directory.CreateDirectory(s_DataPath);
                 }
                 return s_DataPath;

@@ -43,7 +43,6 @@ namespace UnityEngine
             }
         }
         public bool isStatic { get; set; }
-        public GameObject scene => null;
         internal bool Live => !m_Destroyed && !m_IsAsset && !m_Building;
 
         public bool CompareTag(string t) => tag == t;

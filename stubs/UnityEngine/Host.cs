@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -216,7 +217,18 @@ namespace UnityEngine
             foreach (var t in types)
             {
                 if (t.ContainsGenericParameters) continue;
-                try { t.TypeInitializer?.Invoke(null, null); } catch { }
+                var ti = t.TypeInitializer;
+                if (ti == null) continue;
+                // TypeInitializer.Invoke is a no-op once the type is initialised on .NET, so call the .cctor itself.
+                try
+                {
+                    var dm = new DynamicMethod("rerun_cctor", null, Type.EmptyTypes, t.Module, true);
+                    var il = dm.GetILGenerator();
+                    il.Emit(OpCodes.Call, ti);
+                    il.Emit(OpCodes.Ret);
+                    ((Action)dm.CreateDelegate(typeof(Action)))();
+                }
+                catch (Exception e) { Debug.LogWarning($"Static reset of {t.FullName}: {e.GetBaseException().Message}"); }
             }
         }
 

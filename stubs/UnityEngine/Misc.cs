@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.Playables, UnityEngine.Assertions): JsonUtility on
-// System.Text.Json, PlayableDirector that plays over game time, and the Assertions namespace.
+// Stand-in for the Unity engine (UnityEngine, .Playables, .Assertions): JsonUtility on System.Text.Json, PlayableDirector, Assert.
 using System;
 using System.Collections;
 using System.Collections.Generic;

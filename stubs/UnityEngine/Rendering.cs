@@ -68,22 +68,11 @@ namespace UnityEngine
         }
     }
 
-    public class Material : Object
-    {
-        public Material(Material source) { if (source != null) { name = source.name; color = source.color; } }
-        public Material(string shaderName) { name = shaderName; }
-        public Color color { get; set; } = Color.white;
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        public void SetFloat(string n, float v) => m_Floats[n] = v;
-        public float GetFloat(string n) => m_Floats.TryGetValue(n, out var v) ? v : 0;
-    }
-
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] int m_SortingOrder;
         [SerializeField] string m_SortingLayerName = "Default";
-        public Material material, sharedMaterial;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.Tilemaps) and the 2D extras' GridInformation:
-// grids, tilemaps that keep their painted cells, and per-cell properties.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.Tilemaps; GridInformation from 2D extras): grids, tilemaps, cell properties.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,6 +79,7 @@ namespace UnityEngine.Tilemaps
         internal class Cell { public Vector3Int position; public TileBase tile; }
         [SerializeField] List<Cell> m_Cells = new List<Cell>();
         Dictionary<Vector3Int, TileBase> m_Map;
+        BoundsInt? m_Bounds;
         public Color color = Color.white;
 
         public Grid layoutGrid => GetComponentInParent<Grid>(true);
@@ -98,6 +98,7 @@ namespace UnityEngine.Tilemaps
         public void SetTile(Vector3Int position, TileBase tile)
         {
             var map = Map;
+            m_Bounds = null;
             if (tile == null) { if (map.Remove(position)) m_Cells.RemoveAll(c => c.position == position); return; }
             if (map.ContainsKey(position)) m_Cells.First(c => c.position == position).tile = tile;
             else m_Cells.Add(new Cell { position = position, tile = tile });
@@ -108,7 +109,8 @@ namespace UnityEngine.Tilemaps
         public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
         public bool HasTile(Vector3Int position) => GetTile(position) != null;
         public Sprite GetSprite(Vector3Int position) => (GetTile(position) as Tile)?.sprite;
-        public void ClearAllTiles() { m_Cells.Clear(); m_Map?.Clear(); }
+        public void ClearAllTiles() { m_Cells.Clear(); m_Map?.Clear(); m_Bounds = null; }
+        internal bool Empty => m_Cells.Count == 0;
         public int GetUsedTilesCount() => Map.Values.Where(t => t).Distinct().Count();
         public int GetUsedTilesNonAlloc(TileBase[] usedTiles)
         {
@@ -119,9 +121,9 @@ namespace UnityEngine.Tilemaps
         }
         // Stand-in: the painted cells in painting order.
         public IEnumerable<Vector3Int> paintedCells => m_Cells.Select(c => c.position).ToArray();
-        public BoundsInt cellBounds
+        public BoundsInt cellBounds => m_Bounds ??= Measure();
+        BoundsInt Measure()
         {
-            get
             {
                 if (m_Cells.Count == 0) return new BoundsInt();
                 Vector3Int min = m_Cells[0].position, max = min;
@@ -150,7 +152,7 @@ namespace UnityEngine.Tilemaps
         internal override Physics2D.Shape2D Shape()
         {
             var tm = GetComponent<Tilemap>();
-            if (tm == null || !tm.paintedCells.Any()) return Physics2D.Shape2D.Box(transform.position, new Vector2(-1, -1));
+            if (tm == null || tm.Empty) return Physics2D.Shape2D.Box(transform.position, new Vector2(-1, -1));
             var cb = tm.cellBounds;
             Vector3 a = tm.CellToWorld(cb.min), b = tm.CellToWorld(cb.max);
             Vector2 lo = Vector2.Min(a, b), hi = Vector2.Max(a, b), c = (lo + hi) / 2 + WorldOffset();

@@ -145,37 +145,4 @@ namespace UnityEngine.UI
         }
         public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
     }
-
-    public class Slider : Selectable
-    {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        [SerializeField] float m_Value;
-        public float minValue, maxValue = 1;
-        public bool wholeNumbers;
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
-                if (v == m_Value) return;
-                m_Value = v; onValueChanged.Invoke(v);
-            }
-        }
-        public float normalizedValue { get => Mathf.InverseLerp(minValue, maxValue, m_Value); set => this.value = Mathf.Lerp(minValue, maxValue, value); }
-    }
-
-    public class ScrollRect : UIBehaviour
-    {
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
-        public Transform content;
-    }
-
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
 }
