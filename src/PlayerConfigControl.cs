@@ -21,6 +21,10 @@ public class PlayerConfigControl : MonoBehaviour
             prop = playerLevel
                 .Select(l => levelList.GetLevel(l))
                 .ToReactiveProperty();
+            // Full level means the last table index.
+            fullLevel = playerLevel
+                .Select(l => l == levelList.cfgs.Length - 1)
+                .ToReactiveProperty();
             playerExp.Subscribe(e => {
                 if(e >= prop.Value.exp)
                 {
@@ -28,10 +32,6 @@ public class PlayerConfigControl : MonoBehaviour
                     // thresholds.
                     playerLevel.Value = Mathf.Clamp(playerLevel.Value + 1, 0, levelList.cfgs.Length);
                 }
-                // Rebuilt on each exp change; full level means the last table index.
-                fullLevel = playerLevel
-                    .Select(l => l == levelList.cfgs.Length - 1)
-                    .ToReactiveProperty();
             }).AddTo(this);
         }
     }
