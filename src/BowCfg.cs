@@ -71,10 +71,10 @@ public class BowCfg : WeaponCfg
     public override void FireLogic(Weapon gun, WeaponManager wMgr, CompositeDisposable weapondisposables)
     {
         // Fires on release (false) only while in a level. ThrottleFirst limits the rate, and
-        // Skip(1) drops the first release after this is set up.
-        gun._FirePress.Where(b => !b && gameStatus.gameState.Value == GameState.InLevel)
+        // Skip(1) drops the value the property sends when this is set up, in a level or not.
+        gun._FirePress.Skip(1)
+          .Where(b => !b && gameStatus.gameState.Value == GameState.InLevel)
           .ThrottleFirst(TimeSpan.FromSeconds((double)fireInterval))
-          .Skip(1)
           .Subscribe(_ =>
           {
               gun.Fire(wMgr);
