@@ -133,19 +133,20 @@ public static class Assets
         pet.Art("pet");
         petItem = Item<PetItemCfg>("PetItem", 14, ItemType.Item, itemOnMap, p => p.petCfg = Asset<PetCfg>("PetCfg", c => c.petPrefab = pet));
         var rocket = Bullet<PlayerBullet>("Rocket", rocketCfg, false, null);
+        var effectOnMap = ItemPrefab<ItemOnMap>("EffectOnMap", null);
         int id = 20;
         effects.Clear();
-        effects.Add(Effect<IncreaseCureCfg>(id++, textEffect));
-        effects.Add(Effect<IncreaseProtect>(id++, textEffect));
-        effects.Add(Effect<StickCfg>(id++, textEffect));
-        effects.Add(Effect<DeadBombCfg>(id++, textEffect));
-        effects.Add(Effect<RocketCfg>(id++, textEffect, c => c.rocketPrefab = rocket));
-        effects.Add(Effect<NetCfg>(id++, textEffect));
-        effects.Add(Effect<SuckBloodCfg>(id++, textEffect, c => c.suckRatio = 0.1f));
-        effects.Add(Effect<IncreaseBAPCfg>(id++, textEffect));
-        effects.Add(Effect<StunCfg>(id++, textEffect, c => c.type = ItemType.Effect));
-        effects.Add(Effect<IncreaseSpeedCfg>(id++, textEffect));
-        effects.Add(Effect<IncreaseMaxHpCfg>(id++, textEffect));
+        effects.Add(EffectItem<IncreaseCureCfg>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<IncreaseProtect>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<StickCfg>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<DeadBombCfg>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<RocketCfg>(id++, effectOnMap, textEffect, c => c.rocketPrefab = rocket));
+        effects.Add(EffectItem<NetCfg>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<SuckBloodCfg>(id++, effectOnMap, textEffect, c => c.suckRatio = 0.1f));
+        effects.Add(EffectItem<IncreaseBAPCfg>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<StunCfg>(id++, effectOnMap, textEffect, c => c.type = ItemType.Effect));
+        effects.Add(EffectItem<IncreaseSpeedCfg>(id++, effectOnMap, textEffect));
+        effects.Add(EffectItem<IncreaseMaxHpCfg>(id++, effectOnMap, textEffect));
         var items = new List<ItemCfg> { gold, oil, food, key, petItem };
         items.AddRange(effects);
         itemDic = Asset<ItemDic>("ItemDic", d => d.cfgs = items.ToArray());
@@ -278,8 +279,8 @@ public static class Assets
             c.itemOnMapPrefab = onMap; c.getSound = Clip("get"); set(c);
         });
 
-    static T Effect<T>(int id, ItemTextEffect text, System.Action<T> set = null) where T : EffectItemCfg =>
-        Item<T>(typeof(T).Name, id, ItemType.Item, Maps.itemPrefab ?? (Maps.itemPrefab = ItemPrefab<ItemOnMap>("EffectOnMap", null)), c =>
+    static T EffectItem<T>(int id, ItemOnMap onMap, ItemTextEffect text, System.Action<T> set = null) where T : EffectItemCfg =>
+        Item<T>(typeof(T).Name, id, ItemType.Item, onMap, c =>
         {
             c.textEffectPrefab = text;
             set?.Invoke(c);
@@ -299,8 +300,9 @@ public static class Assets
         go.Add<EButtonNote>(n => n.showNoteStream = eNote);
         if (animated)
         {
-            var anim = go.Child<Animator>("Anim");
-            if (typeof(T) == typeof(AdsBox)) go.Add<AdsBoxAnim>(); else go.Add<ConsoleAnim>();
+            // AdsBoxAnim looks for its Animator on the box itself, ConsoleAnim in the children.
+            if (typeof(T) == typeof(AdsBox)) { go.Add<Animator>(); go.Add<AdsBoxAnim>(); }
+            else { go.Child<Animator>("Anim"); go.Add<ConsoleAnim>(); }
         }
         else
         {

@@ -8,7 +8,6 @@ using static Make;
 /// </summary>
 public static class Maps
 {
-    public static ItemOnMap itemPrefab;
     public static DungeonBrushCfg brushCfg;
     public static GameObject startMark, exitDoor, adDoor, corridorDoor;
     public static MapSettings moore, vn, tunnel, dungeon;

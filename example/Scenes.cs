@@ -27,7 +27,7 @@ public static class Scenes
         var player = MainPlayer();
         var go = Go("MainManager");
         go.Add<PlayableDirector>();
-        var music = go.Child<AudioSource>("Music");
+        var music = go.Child<AudioSource>("Bgm", 0, 0, a => a.loop = true);
         go.Add<BGMControl>(b => b.BgmAudioSource = music);
         Cameras(go.transform);
         Inputs(go.transform);
@@ -47,7 +47,7 @@ public static class Scenes
             m.MultilLevelModel = Assets.multiLevelModel; m.gameStatus = Assets.gameStatus; m.bossHp = Assets.bossHp;
             m.itemDic = Assets.itemDic; m.weaponDic = Assets.weaponDic; m.itemAndWeaponDic = Assets.itemAndWeaponDic;
             m.i18nDic = Assets.i18n; m.showStream = Assets.showCfg; m.BgmAudioSource = music; m.isSingleMode = Assets.isSingleMode;
-            m.defaultWeapon = Assets.gun; m.announceObj = Go("Announce", go.transform); m.loginPrizeCfg = Assets.prizes;
+            m.defaultWeapon = Assets.gun; m.announceObj = Go("Announce", go.transform, 0, 0, false); m.loginPrizeCfg = Assets.prizes;
         });
     }
 
@@ -94,8 +94,9 @@ public static class Scenes
             s.initPoses = new[] { cover.Point("Init1", -6), cover.Point("Init2", 0), cover.Point("Init3", 6) };
         });
         var canvas = Go("Canvas").transform;
-        Btn(canvas, "New", () => MainManager.Instance.InitStart());
-        Btn(canvas, "Continue", () => MainManager.Instance.InitContinue());
+        // Each start button also tells the analytics a game starts, as the editor's onClick lists do.
+        Btn(canvas, "New", () => { AnalyticManager.Instance.OnGameStart(); MainManager.Instance.InitStart(); });
+        Btn(canvas, "Continue", () => { AnalyticManager.Instance.OnGameStart(); MainManager.Instance.InitContinue(); });
         Btn(canvas, "Multi", () => MainManager.Instance.InitMultiStart());
         var settings = Go("Settings", canvas).Add<SettingUIMobile>();
         settings.musicToggle = Toggle(canvas, "Music", settings.OnMusicToggle);
