@@ -50,30 +50,26 @@ namespace UnityEngine
 
         public static bool GetBool(string key, bool defaultValue = false) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
 
         // Host side: set values, then ForceUpdate() delivers them (raises Updated) as a fetch would.
         public static void SetBool(string key, bool value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
-        public static void SetInt(string key, int value) => values[key] = value;
         public static void ForceUpdate() => Updated?.Invoke();
     }
 }
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Undefined, Start, Complete, Fail }
+    public enum GAProgressionStatus { Start, Complete, Fail }
 
     public static class GameAnalytics
     {
-        public static bool initialized { get; private set; }
         public static readonly List<string> sent = new List<string>();
 
-        static GameAnalytics() { Host.Resetting += () => { sent.Clear(); initialized = false; }; }
+        static GameAnalytics() { Host.Resetting += () => { sent.Clear(); }; }
 
         public static void Initialize()
         {
-            initialized = true;
             Debug.Log("[GameAnalytics] initialized");
         }
 

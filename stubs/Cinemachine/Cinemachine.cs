@@ -39,7 +39,7 @@ namespace Cinemachine
     [Serializable]
     public struct TransformNoiseParams
     {
-        public NoiseParams X, Y, Z;
+        public NoiseParams X, Y;
     }
 
     public class NoiseSettings : ScriptableObject

@@ -105,9 +105,6 @@ namespace DG.Tweening
                 t => target.localScale = from + (endValue - from) * t);
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             float from = 0;

@@ -9,36 +9,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Networking
 {
-    [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { public int channel; }
-    [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { public int channel; }
+    [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { }
 
     public class PlayerController
     {
-        public short playerControllerId;
         public GameObject gameObject;
     }
 
     public class NetworkConnection
     {
-        public int connectionId;
         public bool isReady;
-        public string address = "localhost";
         public readonly List<PlayerController> playerControllers = new List<PlayerController>();
     }
 
-    public class NetworkClient
-    {
-        public NetworkConnection connection;
-        public bool isConnected;
-    }
+    public class NetworkClient { }
 
     public class NetworkBehaviour : MonoBehaviour
     {
-        public bool isServer { get; private set; }
-        public bool isClient { get; private set; }
         public bool isLocalPlayer { get; private set; }
-        public bool hasAuthority { get; private set; }
-        public NetworkConnection connectionToClient { get; private set; }
 
         public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
@@ -52,12 +41,11 @@ namespace UnityEngine.Networking
         internal static void SpawnLocalPlayer(GameObject player, NetworkConnection conn)
         {
             var behaviours = player.GetComponentsInChildren<NetworkBehaviour>(true);
-            foreach (var b in behaviours) { b.isServer = true; b.connectionToClient = conn; }
             foreach (var b in behaviours) b.OnStartServer();
             var observers = new HashSet<NetworkConnection> { conn };
             foreach (var b in behaviours) b.OnRebuildObservers(observers, true);
             foreach (var b in behaviours) b.OnSetLocalVisibility(true);
-            foreach (var b in behaviours) { b.isClient = true; b.isLocalPlayer = true; b.hasAuthority = true; }
+            foreach (var b in behaviours) b.isLocalPlayer = true;
             foreach (var b in behaviours) b.OnStartClient();
             foreach (var b in behaviours) b.OnStartAuthority();
             foreach (var b in behaviours) b.OnStartLocalPlayer();
@@ -77,25 +65,14 @@ namespace UnityEngine.Networking
         {
             if (isNetworkActive) return client;
             isNetworkActive = true;
-            localConnection = new NetworkConnection { connectionId = 0 };
+            localConnection = new NetworkConnection();
             OnStartHost();
             OnStartServer();
             OnServerConnect(localConnection);
-            client = new NetworkClient { connection = localConnection, isConnected = true };
+            client = new NetworkClient();
             OnStartClient(client);
             OnClientConnect(localConnection);
             return client;
-        }
-
-        public void StopHost()
-        {
-            if (!isNetworkActive) return;
-            OnServerDisconnect(localConnection);
-            OnStopHost();
-            OnStopServer();
-            OnStopClient();
-            client.isConnected = false;
-            isNetworkActive = false;
         }
 
         public virtual void OnStartHost() { }
@@ -117,7 +94,7 @@ namespace UnityEngine.Networking
         {
             if (playerPrefab == null) { Debug.LogError("The PlayerPrefab is empty on the NetworkManager."); return; }
             var player = Instantiate(playerPrefab, playerPrefab.transform.position, playerPrefab.transform.rotation);
-            conn.playerControllers.Add(new PlayerController { playerControllerId = playerControllerId, gameObject = player });
+            conn.playerControllers.Add(new PlayerController { gameObject = player });
             NetworkBehaviour.SpawnLocalPlayer(player, conn);
         }
 

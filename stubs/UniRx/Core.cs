@@ -15,8 +15,6 @@ namespace UniRx
         public override bool Equals(object obj) => obj is Unit;
         public override int GetHashCode() => 0;
         public override string ToString() => "()";
-        public static bool operator ==(Unit a, Unit b) => true;
-        public static bool operator !=(Unit a, Unit b) => false;
     }
 
     public sealed class Subject<T> : IObserver<T>, IObservable<T>
@@ -71,7 +69,7 @@ namespace UniRx
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public interface IMessagePublisher { void Publish<T>(T message); }
+    public interface IMessagePublisher { }
     public interface IMessageReceiver { IObservable<T> Receive<T>(); }
 
     // Messages go to the receivers of exactly their type.

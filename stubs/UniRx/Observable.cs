@@ -21,10 +21,6 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => RxSubscribe.Subscribe(source, onNext);
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
             => RxSubscribe.Subscribe(source, onNext, onError);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-            => RxSubscribe.Subscribe(source, onNext, onCompleted);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-            => RxSubscribe.Subscribe(source, onNext, onError, onCompleted);
 
         public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
         {

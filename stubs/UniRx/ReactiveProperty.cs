@@ -94,6 +94,5 @@ namespace UniRx
     public class BoolReactiveProperty : ReactiveProperty<bool>
     {
         public BoolReactiveProperty() { }
-        public BoolReactiveProperty(bool initialValue) : base(initialValue) { }
     }
 }

@@ -30,12 +30,6 @@ namespace UniRx.Triggers
         {
             if (calledDestroy) disposable.Dispose(); else disposablesOnDestroy.Add(disposable);
         }
-
-        public IObservable<Unit> OnDestroyAsObservable()
-        {
-            if (calledDestroy || this == null) return Rx.Return(Unit.Default);
-            return onDestroy ??= new Subject<Unit>();
-        }
     }
 
     // Triggers complete their streams when their object is destroyed.
@@ -81,24 +75,16 @@ namespace UniRx.Triggers
 
         public static IObservable<Collider2D> OnTriggerEnter2DAsObservable(this GameObject gameObject)
             => gameObject == null ? Rx.Empty<Collider2D>() : Get<ObservableTrigger2DTrigger>(gameObject).OnTriggerEnter2DAsObservable();
-        public static IObservable<Collider2D> OnTriggerEnter2DAsObservable(this Component component)
-            => component == null ? Rx.Empty<Collider2D>() : component.gameObject.OnTriggerEnter2DAsObservable();
 
         public static IObservable<Collider2D> OnTriggerExit2DAsObservable(this GameObject gameObject)
             => gameObject == null ? Rx.Empty<Collider2D>() : Get<ObservableTrigger2DTrigger>(gameObject).OnTriggerExit2DAsObservable();
-        public static IObservable<Collider2D> OnTriggerExit2DAsObservable(this Component component)
-            => component == null ? Rx.Empty<Collider2D>() : component.gameObject.OnTriggerExit2DAsObservable();
 
         public static IObservable<Collision2D> OnCollisionEnter2DAsObservable(this GameObject gameObject)
             => gameObject == null ? Rx.Empty<Collision2D>() : Get<ObservableCollision2DTrigger>(gameObject).OnCollisionEnter2DAsObservable();
-        public static IObservable<Collision2D> OnCollisionEnter2DAsObservable(this Component component)
-            => component == null ? Rx.Empty<Collision2D>() : component.gameObject.OnCollisionEnter2DAsObservable();
 
         // A destroyed component is as good as disabled and destroyed: one Unit at once.
         public static IObservable<Unit> OnDisableAsObservable(this Component component)
             => component == null ? Rx.Return(Unit.Default) : Get<ObservableEnableTrigger>(component.gameObject).OnDisableAsObservable();
-        public static IObservable<Unit> OnDestroyAsObservable(this Component component)
-            => component == null ? Rx.Return(Unit.Default) : Get<ObservableDestroyTrigger>(component.gameObject).OnDestroyAsObservable();
     }
 }
 

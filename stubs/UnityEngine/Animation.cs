@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): Animator (parameters, a host-built state machine running StateMachineBehaviours).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
     // Host-built controller: states (the first is the default) with transitions taken on a trigger, on a bool
     // parameter's value, or (no condition) once the state's length has played.
     public class RuntimeAnimatorController : Object
@@ -15,17 +12,15 @@ namespace UnityEngine
         public readonly List<AnimatorState> states = new List<AnimatorState>();
         public AnimatorState AddState(string stateName, float length = 1f, params StateMachineBehaviour[] behaviours)
         {
-            var s = new AnimatorState { name = stateName, length = length };
+            var s = new AnimatorState { length = length };
             s.behaviours.AddRange(behaviours);
             states.Add(s);
             return s;
         }
-        public AnimatorState Find(string stateName) => states.FirstOrDefault(s => s.name == stateName);
     }
 
     public sealed class AnimatorState
     {
-        public string name;
         public float length = 1f;
         public bool loop;
         public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
@@ -45,19 +40,7 @@ namespace UnityEngine
         public bool value = true;
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string m_Name;
-        public int fullPathHash { get; internal set; }
-        public int shortNameHash { get; internal set; }
-        public int nameHash => fullPathHash;
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-        public bool IsName(string name) => name == m_Name || Animator.StringToHash(name) == fullPathHash || name == "Base Layer." + m_Name;
-        public bool IsTag(string tag) => false;
-    }
+    public struct AnimatorStateInfo { }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -74,7 +57,6 @@ namespace UnityEngine
         AnimatorState m_State;
         float m_StateTime;
         public float speed = 1;
-        public bool applyRootMotion;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -96,44 +78,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) { m_Triggers.Add(id); m_Params[id] = true; }
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) { m_Triggers.Remove(id); m_Params.Remove(id); }
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => m_Params[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => m_Params.TryGetValue(id, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-        public void SetFloat(int id, float value) => m_Params[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => m_Params.TryGetValue(id, out var v) && v is float f ? f : 0;
-        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public void SetInteger(int id, int value) => m_Params[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => m_Params.TryGetValue(id, out var v) && v is int i ? i : 0;
-        public bool IsTriggerSet(string name) => m_Triggers.Contains(StringToHash(name));
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0)
-        {
-            var s = m_Controller?.Find(stateName);
-            if (s != null) Enter(s, normalizedTime * s.length);
-        }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0)
-        {
-            var s = m_Controller?.states.FirstOrDefault(x => StringToHash(x.name) == stateNameHash);
-            if (s != null) Enter(s, normalizedTime * s.length);
-        }
-        public void Rebind() { m_Params.Clear(); m_Triggers.Clear(); m_State = null; if (isActiveAndEnabled) EnterDefault(); }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(m_State, m_StateTime);
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => GetBehaviours<T>().FirstOrDefault();
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour =>
-            m_Controller == null ? new T[0] : m_Controller.states.SelectMany(s => s.behaviours).OfType<T>().ToArray();
-
-        static AnimatorStateInfo Info(AnimatorState s, float time) => s == null ? default : new AnimatorStateInfo
-        {
-            m_Name = s.name, fullPathHash = StringToHash("Base Layer." + s.name), shortNameHash = StringToHash(s.name),
-            length = s.length, normalizedTime = s.length > 0 ? time / s.length : 1, speed = 1, loop = s.loop
-        };
 
         internal override void OnEngineEnable() { Host.s_Tickers.Add(this); if (m_State == null) EnterDefault(); }
         internal override void OnEngineDisable() { Host.s_Tickers.Remove(this); m_State = null; m_Triggers.Clear(); }
@@ -143,10 +88,10 @@ namespace UnityEngine
         void Enter(AnimatorState next, float time)
         {
             var prev = m_State;
-            if (prev != null) foreach (var b in prev.behaviours.ToArray()) b.OnStateExit(this, Info(prev, m_StateTime), 0);
+            if (prev != null) foreach (var b in prev.behaviours.ToArray()) b.OnStateExit(this, default, 0);
             if (!isActiveAndEnabled && prev != null) return;
             m_State = next; m_StateTime = time;
-            foreach (var b in next.behaviours.ToArray()) b.OnStateEnter(this, Info(next, time), 0);
+            foreach (var b in next.behaviours.ToArray()) b.OnStateEnter(this, default, 0);
         }
 
         void Host.ITicker.Tick() => Tick(Time.deltaTime);
@@ -154,7 +99,7 @@ namespace UnityEngine
         {
             if (m_State == null || !isActiveAndEnabled) return;
             m_StateTime += dt * speed;
-            foreach (var b in m_State.behaviours.ToArray()) b.OnStateUpdate(this, Info(m_State, m_StateTime), 0);
+            foreach (var b in m_State.behaviours.ToArray()) b.OnStateUpdate(this, default, 0);
             if (m_State == null || !isActiveAndEnabled) return;
             foreach (var t in m_State.transitions)
             {

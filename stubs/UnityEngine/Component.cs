@@ -15,29 +15,14 @@ namespace UnityEngine
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public bool CompareTag(string t) => m_GameObject.tag == t;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(List<T> results) => m_GameObject.GetComponentsInChildren(results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
         public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.BroadcastMessage(methodName, value, options);
 
         // Engine-side hooks for built-in components (colliders, cameras, ...).
         internal virtual void OnEngineEnable() { }
@@ -106,9 +91,6 @@ namespace UnityEngine
 
         public MonoBehaviour() { Host.s_Behaviours.Add(GetInstanceID(), this); }
 
-        public bool useGUILayout { get; set; } = true;
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -123,41 +105,7 @@ namespace UnityEngine
             co.Advance();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Messages.Find(GetType(), methodName);
-            if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
-            var co = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-            if (co != null) co.m_MethodName = methodName;
-            return co;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in m_Coroutines.ToArray()) if (co.m_Root == routine) co.Stop();
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var co in m_Coroutines.ToArray()) if (co.m_MethodName == methodName) co.Stop();
-        }
         public void StopAllCoroutines() { foreach (var co in m_Coroutines.ToArray()) co.Stop(); }
-
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(InvokeLater(methodName, time, repeatRate));
-        public void CancelInvoke() { foreach (var co in m_Coroutines.ToArray()) if (co.m_Invoke != null) co.Stop(); }
-        public void CancelInvoke(string methodName) { foreach (var co in m_Coroutines.ToArray()) if (co.m_Invoke == methodName) co.Stop(); }
-        IEnumerator InvokeLater(string methodName, float time, float repeat)
-        {
-            Coroutine.s_Current.m_Invoke = methodName;
-            if (time > 0) yield return new WaitForSeconds(time); else yield return null;
-            do
-            {
-                Messages.Call(this, methodName);
-                if (repeat < 0) yield break;
-                yield return new WaitForSeconds(repeat);
-            } while (true);
-        }
     }
 
     public class YieldInstruction { }
@@ -166,15 +114,13 @@ namespace UnityEngine
     {
         internal static Coroutine s_Current;
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
-        internal string m_MethodName, m_Invoke;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Wait;
         float m_Until;
         internal int m_LastFrame = -1;
         internal bool m_Done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator root) { m_Owner = owner; m_Root = root; m_Stack.Push(root); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator root) { m_Owner = owner; m_Stack.Push(root); }
 
         internal void Stop()
         {

@@ -15,12 +15,7 @@ namespace UnityEngine
         int m_Layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool building)
         {
             this.name = name;
@@ -30,7 +25,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public int layer { get => m_Layer; set => m_Layer = value; }
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy
@@ -42,10 +36,7 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool isStatic { get; set; }
         internal bool Live => !m_Destroyed && !m_IsAsset && !m_Building;
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -150,19 +141,11 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Alive().FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public T[] GetComponents<T>() => Alive().OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => Alive().Where(type.IsInstanceOfType).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Alive().OfType<T>()); }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            InChildren(includeInactive).Where(type.IsInstanceOfType).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(includeInactive).OfType<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
 
         IEnumerable<Component> InChildren(bool includeInactive)
         {
@@ -175,22 +158,12 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
         public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInParent(Type type) => GetComponentsInParent<Component>(false).FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
             var list = new List<T>();
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
                 if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.Alive().OfType<T>());
             return list.ToArray();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in Alive().OfType<MonoBehaviour>().ToArray()) Messages.Call(mb, methodName, value);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Messages.Call(mb, methodName, value);
         }
 
         // ---- finding ----
@@ -212,10 +185,6 @@ namespace UnityEngine
             }
             return SceneObjects().FirstOrDefault(g => g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => SceneObjects().FirstOrDefault(g => g.tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => SceneObjects().Where(g => g.tag == tag).ToArray();
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -64,7 +64,6 @@ namespace UnityEngine
             }
             foreach (var g in pending) g.m_Building = false;
             foreach (var g in pending) if (g && g.activeInHierarchy) WakeOwn(g);
-            SceneManagement.SceneManager.RaiseLoaded(name);
         }
 
         // Objects just cloned: wake now, or wait for the scene build that is running.
@@ -94,7 +93,6 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj, float delay)
         {
-            obj.m_PendingDestroy = true;
             s_DestroyQueue.Add((obj, Time.time + delay));
         }
 
@@ -246,7 +244,6 @@ namespace UnityEngine
             for (i = 8; i < 32; i++) if (s_Layers[i] == null) { s_Layers[i] = name; return i; }
             throw new InvalidOperationException("No free user layer for " + name);
         }
-        internal static string LayerName(int layer) => layer >= 0 && layer < 32 ? s_Layers[layer] ?? "" : "";
         internal static int LayerIndex(string name) => Array.IndexOf(s_Layers, name);
     }
 }

@@ -17,15 +17,6 @@ namespace UnityEngine
             if (obj == null) return "";
             return WriteFields(obj, 0).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
         }
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
-        {
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + "'.");
-            if (string.IsNullOrEmpty(json)) return null;
-            object o = Serialization.NewInstance(type);
-            Overwrite(JsonNode.Parse(json) as JsonObject, o);
-            return o;
-        }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
@@ -105,19 +96,13 @@ namespace UnityEngine
             return o;
         }
     }
-
-    public interface ISerializationCallbackReceiver
-    {
-        void OnBeforeSerialize();
-        void OnAfterDeserialize();
-    }
 }
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused, Playing, Delayed }
+    public enum PlayState { Paused, Playing }
     public enum DirectorWrapMode { Hold, Loop, None }
-    public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
+    public enum DirectorUpdateMode { GameTime, UnscaledGameTime }
 
     public class PlayableAsset : ScriptableObject
     {
@@ -136,23 +121,13 @@ namespace UnityEngine.Playables
         bool m_Started;
         public double time { get; set; }
         public double initialTime { get; set; }
-        public PlayableAsset playableAsset { get => m_Asset; set => m_Asset = value; }
         public double duration => m_Asset != null ? m_Asset.duration : 0;
-        public PlayState state => m_State;
-        public event Action<PlayableDirector> played, paused, stopped;
 
-        public void Play() { if (!isActiveAndEnabled) return; m_State = PlayState.Playing; Host.s_Tickers.Add(this); played?.Invoke(this); }
-        public void Play(PlayableAsset asset) { m_Asset = asset; time = initialTime; Play(); }
-        public void Pause() { if (m_State != PlayState.Playing) return; m_State = PlayState.Paused; paused?.Invoke(this); }
-        public void Resume() { if (m_State == PlayState.Paused) Play(); }
+        public void Play() { if (!isActiveAndEnabled) return; m_State = PlayState.Playing; Host.s_Tickers.Add(this); }
         public void Stop()
         {
-            bool was = m_State == PlayState.Playing || time != initialTime;
             m_State = PlayState.Paused; time = initialTime; Host.s_Tickers.Remove(this);
-            if (was) stopped?.Invoke(this);
         }
-        public void Evaluate() { }
-        public void RebuildGraph() { }
 
         internal override void OnEngineEnable()
         {
@@ -175,16 +150,6 @@ namespace UnityEngine.Playables
 
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception { public AssertionException(string message, string userMessage) : base(message + " " + userMessage) { } }
-    public static class Assert
-    {
-        public static bool raiseExceptions = true;
-        static void Fail(string m, string user) { if (raiseExceptions) throw new AssertionException(m, user); Debug.LogError(m + " " + user); }
-        public static void IsTrue(bool condition, string message = null) { if (!condition) Fail("Value was False", message); }
-        public static void IsFalse(bool condition, string message = null) { if (condition) Fail("Value was True", message); }
-        public static void IsNull<T>(T value, string message = null) where T : class { if (!(value is Object o ? !o : value == null)) Fail("Value was not Null", message); }
-        public static void IsNotNull<T>(T value, string message = null) where T : class { if (value is Object o ? !o : value == null) Fail("Value was Null", message); }
-        public static void AreEqual<T>(T expected, T actual, string message = null) { if (!Equals(expected, actual)) Fail($"Values are not equal. Expected: {expected} Actual: {actual}", message); }
-        public static void AreNotEqual<T>(T expected, T actual, string message = null) { if (Equals(expected, actual)) Fail($"Values are equal: {actual}", message); }
-    }
+    // The scripts name this namespace only in `using` lines: a namespace with no type does not reach another assembly.
+    public static class Assert { }
 }

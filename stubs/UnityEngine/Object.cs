@@ -10,8 +10,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        HideAndDontSave = 61
     }
 
     public class Object
@@ -23,7 +22,6 @@ namespace UnityEngine
         readonly int m_InstanceID;
         internal bool m_Destroyed;
         internal bool m_IsAsset;             // made inside Host.BuildAssets
-        internal bool m_PendingDestroy;
         string m_Name = "";
         HideFlags m_HideFlags;
         public HideFlags hideFlags { get => m_HideFlags; set => m_HideFlags = value; }
@@ -52,8 +50,6 @@ namespace UnityEngine
         public override int GetHashCode() => m_InstanceID;
 
         // ---- finding ----
-        internal static IEnumerable<Object> LiveSnapshot() => s_Live.Values.ToArray();
-
         internal static bool InScene(Object o)
         {
             if (o.m_Destroyed || o.m_IsAsset) return false;
@@ -65,7 +61,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type t) => s_Live.Values.FirstOrDefault(o => t.IsInstanceOfType(o) && InScene(o));
         public static T[] FindObjectsOfType<T>() where T : Object => s_Live.Values.Where(o => o is T && InScene(o)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type t) => s_Live.Values.Where(o => t.IsInstanceOfType(o) && InScene(o)).ToArray();
 
         // ---- destroying ----
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -101,11 +96,8 @@ namespace UnityEngine
         // ---- instantiating ----
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
 
         static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
         {

@@ -6,21 +6,15 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    [Flags] public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     [Serializable]
     public struct LayerMask
     {
         [SerializeField] int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
-        public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         public static int NameToLayer(string layerName) => Host.LayerIndex(layerName);
-        public static string LayerToName(int layer) => Host.LayerName(layer);
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -32,14 +26,9 @@ namespace UnityEngine
     [Serializable]
     public struct ContactFilter2D
     {
-        public bool useTriggers, useLayerMask, useDepth, useOutsideDepth, useNormalAngle, useOutsideNormalAngle;
+        public bool useTriggers, useLayerMask, useDepth, useOutsideDepth;
         public LayerMask layerMask;
-        public float minDepth, maxDepth, minNormalAngle, maxNormalAngle;
-        public bool isFiltering => !useTriggers || useLayerMask || useDepth || useNormalAngle;
-        public ContactFilter2D NoFilter() { this = new ContactFilter2D { useTriggers = true, maxDepth = float.PositiveInfinity, maxNormalAngle = 359.9999f }; return this; }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
-        public void ClearLayerMask() => useLayerMask = false;
-        public void SetDepth(float min, float max) { minDepth = min; maxDepth = max; useDepth = true; }
+        public float minDepth, maxDepth;
         public bool IsFilteringTrigger(Collider2D c) => !useTriggers && c.isTrigger;
         public bool IsFilteringLayerMask(GameObject g) => useLayerMask && (layerMask.value & (1 << g.layer)) == 0;
         internal bool Accepts(Collider2D c) =>
@@ -52,12 +41,9 @@ namespace UnityEngine
         [SerializeField] RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
         [SerializeField] Vector2 m_Velocity;
         [SerializeField] float m_AngularVelocity;
-        public float mass = 1, drag, angularDrag = 0.05f, gravityScale = 1;
-        public bool simulated = true, freezeRotation, useFullKinematicContacts;
+        public float mass = 1, drag, gravityScale = 1;
+        public bool simulated = true, freezeRotation;
         public RigidbodyConstraints2D constraints;
-        public CollisionDetectionMode2D collisionDetectionMode;
-        public RigidbodyInterpolation2D interpolation;
-        public RigidbodySleepMode2D sleepMode = RigidbodySleepMode2D.StartAwake;
         internal Vector2? m_MoveTarget;
         internal float? m_RotateTarget;
         Vector2 m_Force;
@@ -65,27 +51,13 @@ namespace UnityEngine
         public RigidbodyType2D bodyType { get => m_BodyType; set { m_BodyType = value; if (value == RigidbodyType2D.Static) { m_Velocity = Vector2.zero; m_AngularVelocity = 0; } } }
         public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 velocity { get => m_Velocity; set { if (m_BodyType != RigidbodyType2D.Static) m_Velocity = value; } }
-        public float angularVelocity { get => m_AngularVelocity; set { if (m_BodyType != RigidbodyType2D.Static) m_AngularVelocity = value; } }
         public Vector2 position
         {
             get => transform.position;
             set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
         }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
-        public Vector2 worldCenterOfMass => position;
         public void MovePosition(Vector2 p) => m_MoveTarget = p;
-        public void MoveRotation(float angle) => m_RotateTarget = angle;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (m_BodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) m_Velocity += force / Math.Max(mass, 1e-4f); else m_Force += force;
-        }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { if (m_BodyType == RigidbodyType2D.Dynamic) m_AngularVelocity += torque / Math.Max(mass, 1e-4f); }
-        public void Sleep() { }
-        public void WakeUp() { }
-        public bool IsSleeping() => false;
-        public bool IsAwake() => true;
-        public bool IsTouching(Collider2D c) => GetComponentsInChildren<Collider2D>().Any(mine => Physics2D.Touching(mine, c));
 
         internal void Integrate(float dt)
         {
@@ -114,16 +86,9 @@ namespace UnityEngine
     {
         [SerializeField] bool m_IsTrigger;
         [SerializeField] Vector2 m_Offset;
-        public bool usedByEffector, usedByComposite;
-        public float density = 1;
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public Vector2 offset { get => m_Offset; set => m_Offset = value; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
-        public Bounds bounds { get { var s = Shape(); return new Bounds(new Vector3(s.center.x, s.center.y, transform.position.z), new Vector3(s.half.x * 2, s.half.y * 2, 0)); } }
-        public bool IsTouching(Collider2D other) => Physics2D.Touching(this, other);
-        public bool IsTouchingLayers(int layerMask = -1) => Physics2D.TouchingLayers(this, layerMask);
-        public bool OverlapPoint(Vector2 p) => Physics2D.Touch(this, Physics2D.Shape2D.Circle(p, 0), out _);
-        public Vector2 ClosestPoint(Vector2 p) => Physics2D.Closest(Shape(), p);
 
         internal abstract Physics2D.Shape2D Shape();
         // Compound colliders (tilemaps) are made of parts; Parts gives those near a world region.
@@ -143,7 +108,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector2 m_Size = Vector2.one;
         public float edgeRadius;
-        public bool autoTiling;
         public Vector2 size { get => m_Size; set => m_Size = value; }
         internal override Physics2D.Shape2D Shape()
         {
@@ -168,57 +132,30 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public float separation { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
-        public bool enabled => true;
     }
 
     public class Collision2D
     {
         internal ContactPoint2D[] m_Contacts = new ContactPoint2D[0];
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
-        public bool enabled => true;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
-        public Transform transform => gameObject?.transform;
         public ContactPoint2D[] contacts => m_Contacts;
-        public int contactCount => m_Contacts.Length;
-        public ContactPoint2D GetContact(int index) => m_Contacts[index];
-        public int GetContacts(ContactPoint2D[] contacts) { int n = Math.Min(contacts.Length, m_Contacts.Length); Array.Copy(m_Contacts, contacts, n); return n; }
     }
 
     public struct RaycastHit2D
     {
-        public Vector2 centroid { get; set; }
-        public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         // Top-down game: no gravity unless the host sets one.
         public static Vector2 gravity = Vector2.zero;
-        public static bool queriesHitTriggers = true;
         public static bool queriesStartInColliders = true;
         public static bool callbacksOnDisable = true;
-        public static bool autoSimulation = true;
 
         static readonly int[] s_IgnoreMask = new int[32];
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -227,15 +164,8 @@ namespace UnityEngine
             else { s_IgnoreMask[layer1] &= ~(1 << layer2); s_IgnoreMask[layer2] &= ~(1 << layer1); }
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (s_IgnoreMask[layer1] & (1 << layer2)) != 0;
-        public static int GetLayerCollisionMask(int layer) => ~s_IgnoreMask[layer];
 
         static readonly HashSet<(Collider2D a, Collider2D b)> s_IgnoredPairs = new HashSet<(Collider2D, Collider2D)>();
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
-        {
-            var k = Key(a, b);
-            if (ignore) s_IgnoredPairs.Add(k); else s_IgnoredPairs.Remove(k);
-        }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => s_IgnoredPairs.Contains(Key(a, b));
 
         internal static void ResetState() { s_Contacts.Clear(); s_IgnoredPairs.Clear(); }
 
@@ -291,21 +221,17 @@ namespace UnityEngine
             return p;
         }
 
-        // contact point and normal (pointing from b towards a)
-        static void Contact(Shape2D a, Shape2D b, out Vector2 point, out Vector2 normal)
+        // contact point
+        static void Contact(Shape2D a, Shape2D b, out Vector2 point)
         {
             if (!a.circle && !b.circle)
             {
                 float x0 = Math.Max(a.center.x - a.half.x, b.center.x - b.half.x), x1 = Math.Min(a.center.x + a.half.x, b.center.x + b.half.x);
                 float y0 = Math.Max(a.center.y - a.half.y, b.center.y - b.half.y), y1 = Math.Min(a.center.y + a.half.y, b.center.y + b.half.y);
                 point = new Vector2((x0 + x1) / 2, (y0 + y1) / 2);
-                Vector2 d = a.center - b.center;
-                normal = (x1 - x0) < (y1 - y0) ? new Vector2(Math.Sign(d.x) == 0 ? 1 : Math.Sign(d.x), 0) : new Vector2(0, Math.Sign(d.y) == 0 ? 1 : Math.Sign(d.y));
                 return;
             }
             point = b.circle ? Closest(b, a.circle ? a.center : Closest(a, b.center)) : Closest(b, a.center);
-            normal = (a.center - b.center).normalized;
-            if (normal == Vector2.zero) normal = Vector2.up;
         }
 
         static (Collider2D, Collider2D) Key(Collider2D a, Collider2D b) => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
@@ -316,10 +242,6 @@ namespace UnityEngine
         // ---- simulation ----
         sealed class Contact2D { public bool trigger; }
         static readonly Dictionary<(Collider2D a, Collider2D b), Contact2D> s_Contacts = new Dictionary<(Collider2D, Collider2D), Contact2D>();
-
-        internal static bool Touching(Collider2D a, Collider2D b) => a != null && b != null && s_Contacts.ContainsKey(Key(a, b));
-        internal static bool TouchingLayers(Collider2D a, int mask) =>
-            s_Contacts.Keys.Any(k => (k.a == a && (mask & (1 << k.b.gameObject.layer)) != 0) || (k.b == a && (mask & (1 << k.a.gameObject.layer)) != 0));
 
         public static bool Simulate(float step)
         {
@@ -390,11 +312,9 @@ namespace UnityEngine
         {
             var receivers = Receivers(self).ToArray();
             if (receivers.Length == 0) return;
-            Contact(Part(self, other), Part(other, self), out Vector2 point, out Vector2 normal);
-            Rigidbody2D rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-            Vector2 rel = (ro != null ? ro.velocity : Vector2.zero) - (rs != null ? rs.velocity : Vector2.zero);
-            var col = new Collision2D { collider = other, otherCollider = self, rigidbody = ro, otherRigidbody = rs, relativeVelocity = rel };
-            col.m_Contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self, rigidbody = ro, otherRigidbody = rs, relativeVelocity = rel } };
+            Contact(Part(self, other), Part(other, self), out Vector2 point);
+            var col = new Collision2D { collider = other, rigidbody = other.attachedRigidbody };
+            col.m_Contacts = new[] { new ContactPoint2D { point = point } };
             foreach (var mb in receivers) if (!mb.m_Destroyed) Messages.Call(mb, message, col);
         }
 
@@ -461,17 +381,11 @@ namespace UnityEngine
                 }
                 if (float.IsPositiveInfinity(t)) continue;
                 if (t == 0 && !queriesStartInColliders && Overlaps(Shape2D.Circle(origin, 0), s)) continue;
-                Vector2 centroid = origin + d * t;
-                Vector2 point = Closest(s, centroid);
-                Vector2 normal = (centroid - point).normalized;
-                if (normal == Vector2.zero) normal = still ? Vector2.zero : -d;
-                hits.Add(new RaycastHit2D { collider = c, centroid = centroid, point = point, normal = normal, distance = t, fraction = float.IsInfinity(distance) || distance <= 0 ? 0 : t / distance });
+                hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits;
         }
-
-        static Func<Collider2D, bool> Mask(int layerMask) => c => (layerMask & (1 << c.m_GameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger);
 
         static int Fill(List<RaycastHit2D> hits, RaycastHit2D[] results)
         {
@@ -482,38 +396,5 @@ namespace UnityEngine
 
         public static int CircleCast(Vector2 origin, float radius, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity) =>
             Fill(Cast(origin, radius, direction, distance, contactFilter.Accepts), results);
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, radius, direction, distance, Mask(layerMask)).FirstOrDefault();
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, radius, direction, distance, Mask(layerMask)).ToArray();
-        public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Fill(Cast(origin, radius, direction, distance, Mask(layerMask)), results);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, 0, direction, distance, Mask(layerMask)).FirstOrDefault();
-        public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity) =>
-            Fill(Cast(origin, 0, direction, distance, contactFilter.Accepts), results);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, 0, direction, distance, Mask(layerMask)).ToArray();
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) =>
-            Cast(start, 0, end - start, (end - start).magnitude, Mask(layerMask)).FirstOrDefault();
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Cast(point, radius, Vector2.zero, 0, Mask(layerMask)).Select(h => h.collider).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static int OverlapCircle(Vector2 point, float radius, ContactFilter2D contactFilter, Collider2D[] results)
-        {
-            var hits = Cast(point, radius, Vector2.zero, 0, contactFilter.Accepts);
-            int n = Math.Min(hits.Count, results.Length);
-            for (int i = 0; i < n; i++) results[i] = hits[i].collider;
-            return n;
-        }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapCircle(point, 0, layerMask);
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
-        {
-            var box = Shape2D.Box(point, size / 2);
-            var accept = Mask(layerMask);
-            return ActiveColliders().Where(c => accept(c) && Touch(c, box, out _)).ToArray();
-        }
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
     }
 }

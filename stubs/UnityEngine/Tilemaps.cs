@@ -10,24 +10,10 @@ namespace UnityEngine
     {
         public Vector3Int position, size;
         public BoundsInt(Vector3Int position, Vector3Int size) { this.position = position; this.size = size; }
-        public BoundsInt(int x, int y, int z, int sx, int sy, int sz) : this(new Vector3Int(x, y, z), new Vector3Int(sx, sy, sz)) { }
-        public int x => position.x;
-        public int y => position.y;
-        public int z => position.z;
         public Vector3Int min => position;
         public Vector3Int max => position + size;
         public int xMin => position.x; public int yMin => position.y; public int zMin => position.z;
         public int xMax => position.x + size.x; public int yMax => position.y + size.y; public int zMax => position.z + size.z;
-        public bool Contains(Vector3Int p) => p.x >= xMin && p.y >= yMin && p.z >= zMin && p.x < xMax && p.y < yMax && p.z < zMax;
-        public IEnumerable<Vector3Int> allPositionsWithin
-        {
-            get
-            {
-                for (int z = zMin; z < zMax; z++)
-                    for (int y = yMin; y < yMax; y++)
-                        for (int x = xMin; x < xMax; x++) yield return new Vector3Int(x, y, z);
-            }
-        }
         public override string ToString() => $"Position: {position}, Size: {size}";
     }
 
@@ -37,15 +23,12 @@ namespace UnityEngine
         public virtual Vector3 cellGap { get => Vector3.zero; set { } }
         Vector3 Step => cellSize + cellGap;
         public Vector3 CellToLocal(Vector3Int cell) => new Vector3(cell.x * Step.x, cell.y * Step.y, cell.z * cellSize.z);
-        public Vector3 CellToLocalInterpolated(Vector3 cell) => new Vector3(cell.x * Step.x, cell.y * Step.y, cell.z * cellSize.z);
         public Vector3 GetCellCenterLocal(Vector3Int cell) => CellToLocal(cell) + new Vector3(cellSize.x / 2, cellSize.y / 2, cellSize.z / 2);
         public Vector3 CellToWorld(Vector3Int cell) => transform.TransformPoint(CellToLocal(cell));
         public Vector3 GetCellCenterWorld(Vector3Int cell) => transform.TransformPoint(GetCellCenterLocal(cell));
         public Vector3Int LocalToCell(Vector3 local) => new Vector3Int(
             Mathf.FloorToInt(Step.x == 0 ? 0 : local.x / Step.x), Mathf.FloorToInt(Step.y == 0 ? 0 : local.y / Step.y), Mathf.FloorToInt(cellSize.z == 0 ? 0 : local.z / cellSize.z));
         public Vector3Int WorldToCell(Vector3 world) => LocalToCell(transform.InverseTransformPoint(world));
-        public Vector3 LocalToWorld(Vector3 local) => transform.TransformPoint(local);
-        public Vector3 WorldToLocal(Vector3 world) => transform.InverseTransformPoint(world);
     }
 
     public class Grid : GridLayout
@@ -59,17 +42,12 @@ namespace UnityEngine
 
 namespace UnityEngine.Tilemaps
 {
-    public enum TileFlags { None = 0, LockColor = 1, LockTransform = 2, InstantiateGameObjectRuntimeOnly = 4, LockAll = 3 }
-
     public abstract class TileBase : ScriptableObject { }
 
     public class Tile : TileBase
     {
-        public enum ColliderType { None, Sprite, Grid }
+        public enum ColliderType { None, Sprite }
         public Sprite sprite;
-        public Color color = Color.white;
-        public GameObject gameObject;
-        public TileFlags flags = TileFlags.LockColor;
         public ColliderType colliderType = ColliderType.Sprite;
     }
 
@@ -80,7 +58,6 @@ namespace UnityEngine.Tilemaps
         [SerializeField] List<Cell> m_Cells = new List<Cell>();
         Dictionary<Vector3Int, TileBase> m_Map;
         BoundsInt? m_Bounds;
-        public Color color = Color.white;
 
         public Grid layoutGrid => GetComponentInParent<Grid>(true);
         public override Vector3 cellSize { get => layoutGrid != null ? layoutGrid.cellSize : Vector3.one; set { } }
@@ -104,21 +81,10 @@ namespace UnityEngine.Tilemaps
             else m_Cells.Add(new Cell { position = position, tile = tile });
             map[position] = tile;
         }
-        public void SetTiles(Vector3Int[] positions, TileBase[] tiles) { for (int i = 0; i < positions.Length; i++) SetTile(positions[i], tiles[i]); }
         public TileBase GetTile(Vector3Int position) => Map.TryGetValue(position, out var t) && t ? t : null;
-        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
         public bool HasTile(Vector3Int position) => GetTile(position) != null;
-        public Sprite GetSprite(Vector3Int position) => (GetTile(position) as Tile)?.sprite;
         public void ClearAllTiles() { m_Cells.Clear(); m_Map?.Clear(); m_Bounds = null; }
         internal bool Empty => m_Cells.Count == 0;
-        public int GetUsedTilesCount() => Map.Values.Where(t => t).Distinct().Count();
-        public int GetUsedTilesNonAlloc(TileBase[] usedTiles)
-        {
-            var used = Map.Values.Where(t => t).Distinct().ToArray();
-            int n = Math.Min(used.Length, usedTiles.Length);
-            Array.Copy(used, usedTiles, n);
-            return n;
-        }
         // Stand-in: the painted cells in painting order.
         public IEnumerable<Vector3Int> paintedCells => m_Cells.Select(c => c.position).ToArray();
         public BoundsInt cellBounds => m_Bounds ??= Measure();
@@ -135,16 +101,8 @@ namespace UnityEngine.Tilemaps
                 return new BoundsInt(min, max - min + Vector3Int.one);
             }
         }
-        public Vector3Int origin => cellBounds.position;
-        public Vector3Int size => cellBounds.size;
-        public void CompressBounds() { }
-        public void RefreshAllTiles() { }
-        public void RefreshTile(Vector3Int position) { }
-        public void SetTileFlags(Vector3Int position, TileFlags flags) { }
-        public void SetColor(Vector3Int position, Color color) { }
     }
 
-    public class TilemapRenderer : Renderer { }
     // Collides as the union of its tilemap's painted cells (tiles whose colliderType is None are left out).
     public class TilemapCollider2D : Collider2D
     {
@@ -184,43 +142,24 @@ namespace UnityEngine.Tilemaps
         }
     }
 
-    // 2D extras: named properties stored per grid cell.
+    // 2D extras: named properties per grid cell (the scripts only ask which cells have one, never a value).
     [RequireComponent(typeof(Grid))]
     public class GridInformation : MonoBehaviour
     {
-        enum Kind { Int, String, Float, Double, Object, Color }
         [Serializable]
         internal class Entry
         {
-            public Vector3Int position; public string name; public int kind;
-            public int intValue; public float floatValue; public double doubleValue; public string stringValue; public Object objectValue; public Color colorValue;
+            public Vector3Int position; public string name;
         }
         [SerializeField] List<Entry> m_Entries = new List<Entry>();
 
         Entry Get(Vector3Int p, string n) => m_Entries.FirstOrDefault(e => e.position == p && e.name == n);
-        Entry Put(Vector3Int p, string n, Kind k)
+        void Put(Vector3Int p, string n)
         {
-            var e = Get(p, n);
-            if (e == null) { e = new Entry { position = p, name = n }; m_Entries.Add(e); }
-            e.kind = (int)k;
-            return e;
+            if (Get(p, n) == null) m_Entries.Add(new Entry { position = p, name = n });
         }
-        public bool SetPositionProperty(Vector3Int position, string name, int value) { Put(position, name, Kind.Int).intValue = value; return true; }
-        public bool SetPositionProperty(Vector3Int position, string name, string value) { Put(position, name, Kind.String).stringValue = value; return true; }
-        public bool SetPositionProperty(Vector3Int position, string name, float value) { Put(position, name, Kind.Float).floatValue = value; return true; }
-        public bool SetPositionProperty(Vector3Int position, string name, double value) { Put(position, name, Kind.Double).doubleValue = value; return true; }
-        public bool SetPositionProperty(Vector3Int position, string name, Object value) { Put(position, name, Kind.Object).objectValue = value; return true; }
-        public bool SetPositionProperty(Vector3Int position, string name, Color value) { Put(position, name, Kind.Color).colorValue = value; return true; }
+        public bool SetPositionProperty(Vector3Int position, string name, int value) { Put(position, name); return true; }
 
-        public int GetPositionProperty(Vector3Int position, string name, int defaultValue) { var e = Get(position, name); return e != null && e.kind == (int)Kind.Int ? e.intValue : defaultValue; }
-        public string GetPositionProperty(Vector3Int position, string name, string defaultValue) { var e = Get(position, name); return e != null && e.kind == (int)Kind.String ? e.stringValue : defaultValue; }
-        public float GetPositionProperty(Vector3Int position, string name, float defaultValue) { var e = Get(position, name); return e != null && e.kind == (int)Kind.Float ? e.floatValue : defaultValue; }
-        public double GetPositionProperty(Vector3Int position, string name, double defaultValue) { var e = Get(position, name); return e != null && e.kind == (int)Kind.Double ? e.doubleValue : defaultValue; }
-        public Color GetPositionProperty(Vector3Int position, string name, Color defaultValue) { var e = Get(position, name); return e != null && e.kind == (int)Kind.Color ? e.colorValue : defaultValue; }
-        public T GetPositionProperty<T>(Vector3Int position, string name, T defaultValue) where T : Object { var e = Get(position, name); return e != null && e.kind == (int)Kind.Object ? e.objectValue as T : defaultValue; }
-
-        public bool ErasePositionProperty(Vector3Int position, string name) => m_Entries.RemoveAll(e => e.position == position && e.name == name) > 0;
-        public virtual void Reset() => m_Entries.Clear();
         public Vector3Int[] GetAllPositions(string propertyName) => m_Entries.Where(e => e.name == propertyName).Select(e => e.position).Distinct().ToArray();
     }
 }

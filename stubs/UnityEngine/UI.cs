@@ -7,15 +7,11 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
-        public void RemoveAllListeners() => m_Listeners.Clear();
-        public int GetPersistentEventCount() => 0;
         internal void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
         internal void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
         internal Delegate[] Snapshot() => m_Listeners.ToArray();
@@ -33,16 +29,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Snapshot()) a(arg0, arg1); }
     }
 }
 
@@ -61,51 +48,29 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        public bool raycastTarget = true;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = m_Color; c.a = alpha; m_Color = c; }
-        public virtual void SetAllDirty() { }
     }
 
-    public class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1;
-        public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect, fillClockwise = true;
-        public int fillOrigin;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Sprite overrideSprite { get => m_Sprite; set => m_Sprite = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public void SetNativeSize() { }
     }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        public int fontSize = 14;
-        public TextAnchor alignment;
-        public bool supportRichText = true;
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        public Graphic targetGraphic;
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public virtual bool IsInteractable() => m_Interactable;
-        public virtual void Select() { }
     }
 
     public class Button : Selectable
@@ -126,23 +91,15 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get => m_OnClick; set { m_OnClick = value; if (value != null) value.m_Owner = this; } }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff;
-    }
-
     public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
-        public ToggleGroup group;
         public bool isOn
         {
             get => m_IsOn;
             set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
         }
-        public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
     }
 }
