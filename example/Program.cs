@@ -93,7 +93,9 @@ public static class Program
                 if (rb != null) rb.position = target.transform.position;
                 break;
             case "host":
-                UnityEngine.Object.FindObjectOfType<MyNetworkManager>().StartHost();
+                var network = UnityEngine.Object.FindObjectOfType<MyNetworkManager>();
+                if (network == null) return "no network manager\n";
+                network.StartHost();
                 break;
             case "status":
                 return Status();

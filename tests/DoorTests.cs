@@ -23,23 +23,19 @@ public class DoorTests : Play
     public void DoorsCountChaptersSaveOnANewOneAndEndAfterTheLast()
     {
         NewGame();
-        var main = MainManager.Instance;
-        main.EnterSceneDoor(true);
-        Run("wait 1");
+        // Each door is taken from a game map: its cut scene has ended and the next map is in play.
+        void Door(bool repeat) { MainManager.Instance.EnterSceneDoor(repeat); Run("wait 4"); }
+        Door(true);
         Assert.Equal(0, Levels.travelBossCount.Value);
-        main.EnterSceneDoor(false);
-        Run("wait 1");
+        Door(false);
         Assert.Equal(1, Levels.travelBossCount.Value);
         Assert.Equal(0, DataStore.Instance.chapterNum);
-        main.EnterSceneDoor(false);
-        Run("wait 1");
+        Door(false);
         Assert.Equal(1, Levels.chapterNum.Value);
         Assert.Equal(0, Levels.travelBossCount.Value);
         Assert.Equal(1, DataStore.Instance.chapterNum);
-        main.EnterSceneDoor(false);
-        Run("wait 1");
-        main.EnterSceneDoor(false);
-        Run("wait 1");
+        Door(false);
+        Door(false);
         Assert.Equal("End", SceneManager.GetActiveScene().name);
         Assert.False(Player.gameObject.activeSelf);
     }
