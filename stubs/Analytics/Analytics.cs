@@ -29,11 +29,11 @@ namespace UnityEngine.Analytics
             Debug.Log("[Analytics] " + e);
         }
 
-        public static void GameStart(IDictionary<string, object> eventData = null) => Send("game_start", null, eventData);
-        public static void GameOver(string levelName = null, IDictionary<string, object> eventData = null) => Send("game_over", levelName, eventData);
-        public static void LevelStart(string levelName, IDictionary<string, object> eventData = null) => Send("level_start", levelName, eventData);
-        public static void LevelComplete(string levelName, IDictionary<string, object> eventData = null) => Send("level_complete", levelName, eventData);
-        public static void LevelFail(string levelName, IDictionary<string, object> eventData = null) => Send("level_fail", levelName, eventData);
+        public static void GameStart() => Send("game_start", null, null);
+        public static void GameOver(string levelName, IDictionary<string, object> eventData) => Send("game_over", levelName, eventData);
+        public static void LevelStart(string levelName, IDictionary<string, object> eventData) => Send("level_start", levelName, eventData);
+        public static void LevelComplete(string levelName, IDictionary<string, object> eventData) => Send("level_complete", levelName, eventData);
+        public static void LevelFail(string levelName, IDictionary<string, object> eventData) => Send("level_fail", levelName, eventData);
     }
 }
 
@@ -48,8 +48,8 @@ namespace UnityEngine
 
         static RemoteSettings() { Host.Resetting += () => { values.Clear(); Updated = null; }; }
 
-        public static bool GetBool(string key, bool defaultValue = false) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool GetBool(string key, bool defaultValue) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
+        public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 
         // Host side: set values, then ForceUpdate() delivers them (raises Updated) as a fetch would.
         public static void SetBool(string key, bool value) => values[key] = value;

@@ -23,17 +23,9 @@ namespace DG.Tweening
 
         internal bool Active => !complete && !killed;
 
-        internal void Kill(bool complete = false)
-        {
-            if (!Active) return;
-            if (complete) { Finish(); return; }
-            killed = true;
-            DOTween.tweens.Remove(this);
-        }
-
         internal void Advance(float dt)
         {
-            if (target == null) { Kill(); return; }
+            if (target == null) { killed = true; DOTween.tweens.Remove(this); return; }
             if (!started) { started = true; startup?.Invoke(); }
             elapsed += dt;
             if (elapsed >= duration) { Finish(); return; }
@@ -43,7 +35,6 @@ namespace DG.Tweening
 
         void Finish()
         {
-            if (!started) { started = true; startup?.Invoke(); }
             apply(1f);
             complete = true;
             DOTween.tweens.Remove(this);
@@ -134,7 +125,7 @@ namespace DG.Tweening
 
         // Shakes localPosition in x/y: about vibrato random points a second, each up to strength from the start
         // and fading out, back on the start at the end.
-        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10)
+        public static Tweener DOShakePosition(this Transform target, float duration, float strength, int vibrato)
         {
             Vector3 from = default;
             Vector3[] points = null;

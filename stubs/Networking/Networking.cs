@@ -12,16 +12,7 @@ namespace UnityEngine.Networking
     [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { }
 
-    public class PlayerController
-    {
-        public GameObject gameObject;
-    }
-
-    public class NetworkConnection
-    {
-        public bool isReady;
-        public readonly List<PlayerController> playerControllers = new List<PlayerController>();
-    }
+    public class NetworkConnection { }
 
     public class NetworkClient { }
 
@@ -55,7 +46,6 @@ namespace UnityEngine.Networking
     public class NetworkManager : MonoBehaviour
     {
         public GameObject playerPrefab;
-        public bool autoCreatePlayer = true;
         public NetworkClient client;
         public bool isNetworkActive { get; private set; }
 
@@ -84,33 +74,22 @@ namespace UnityEngine.Networking
         public virtual void OnClientConnect(NetworkConnection conn)
         {
             OnServerReady(conn);
-            if (autoCreatePlayer) OnServerAddPlayer(conn, 0);
+            OnServerAddPlayer(conn, 0);
         }
 
         public virtual void OnServerSceneChanged(string sceneName) { }
-        public virtual void OnServerReady(NetworkConnection conn) { conn.isReady = true; }
+        public virtual void OnServerReady(NetworkConnection conn) { }
 
         public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
         {
             if (playerPrefab == null) { Debug.LogError("The PlayerPrefab is empty on the NetworkManager."); return; }
             var player = Instantiate(playerPrefab, playerPrefab.transform.position, playerPrefab.transform.rotation);
-            conn.playerControllers.Add(new PlayerController { gameObject = player });
             NetworkBehaviour.SpawnLocalPlayer(player, conn);
         }
 
-        public virtual void OnClientSceneChanged(NetworkConnection conn)
-        {
-            if (!conn.isReady) OnServerReady(conn);
-            if (autoCreatePlayer && conn.playerControllers.Count == 0) OnServerAddPlayer(conn, 0);
-        }
-
-        // Destroys the connection's players (NetworkServer.DestroyPlayersForConnection).
-        public virtual void OnServerDisconnect(NetworkConnection conn)
-        {
-            foreach (var pc in conn.playerControllers)
-                if (pc.gameObject != null) Destroy(pc.gameObject);
-            conn.playerControllers.Clear();
-        }
+        // Never raised: no online scene, no remote connection.
+        public virtual void OnClientSceneChanged(NetworkConnection conn) { }
+        public virtual void OnServerDisconnect(NetworkConnection conn) { }
 
         public virtual void OnStopHost() { }
         public virtual void OnStopServer() { }

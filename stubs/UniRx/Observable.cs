@@ -85,13 +85,13 @@ namespace UniRx
             return FrameLoop.Add(type, () => o.OnNext(n++));
         });
 
-        public static IObservable<long> TimerFrame(int dueFrameCount, FrameCountType frameCountType = FrameCountType.Update) => Rx.Create<long>(o =>
+        public static IObservable<long> TimerFrame(int dueFrameCount) => Rx.Create<long>(o =>
         {
-            long at = FrameLoop.Now(frameCountType) + dueFrameCount;
+            long at = FrameLoop.Now(FrameCountType.Update) + dueFrameCount;
             IDisposable tick = null;
-            tick = FrameLoop.Add(frameCountType, () =>
+            tick = FrameLoop.Add(FrameCountType.Update, () =>
             {
-                if (FrameLoop.Count(frameCountType) < at) return;
+                if (FrameLoop.Count(FrameCountType.Update) < at) return;
                 tick.Dispose();
                 o.OnNext(0L);
                 o.OnCompleted();
@@ -101,25 +101,24 @@ namespace UniRx
 
         public static IObservable<long> IntervalFrame(int intervalFrameCount, FrameCountType frameCountType = FrameCountType.Update) => Rx.Create<long>(o =>
         {
-            int step = Math.Max(1, intervalFrameCount);
-            long next = FrameLoop.Now(frameCountType) + step, n = 0;
+            long next = FrameLoop.Now(frameCountType) + intervalFrameCount, n = 0;
             return FrameLoop.Add(frameCountType, () =>
             {
                 if (FrameLoop.Count(frameCountType) < next) return;
-                next += step;
+                next += intervalFrameCount;
                 o.OnNext(n++);
             });
         });
 
         // Each value (and the completion) comes frameCount frames later; an error comes at once.
-        public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) => Rx.Create<T>(o =>
+        public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount) => Rx.Create<T>(o =>
         {
             var pending = new Queue<(long at, Action emit)>();
-            var tick = FrameLoop.Add(frameCountType, () =>
+            var tick = FrameLoop.Add(FrameCountType.Update, () =>
             {
-                while (pending.Count > 0 && pending.Peek().at <= FrameLoop.Count(frameCountType)) pending.Dequeue().emit();
+                while (pending.Count > 0 && pending.Peek().at <= FrameLoop.Count(FrameCountType.Update)) pending.Dequeue().emit();
             });
-            long Due() => FrameLoop.Now(frameCountType) + Math.Max(0, frameCount);
+            long Due() => FrameLoop.Now(FrameCountType.Update) + frameCount;
             var sub = RxSubscribe.Subscribe(source,
                 x => pending.Enqueue((Due(), () => o.OnNext(x))),
                 o.OnError,
@@ -128,12 +127,12 @@ namespace UniRx
         });
 
         // Passes a value, then drops the values of the next frameCount - 1 frames.
-        public static IObservable<T> ThrottleFirstFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) => Rx.Create<T>(o =>
+        public static IObservable<T> ThrottleFirstFrame<T>(this IObservable<T> source, int frameCount) => Rx.Create<T>(o =>
         {
             long openAt = long.MinValue;
             return RxSubscribe.Subscribe(source, x =>
             {
-                long now = FrameLoop.Now(frameCountType);
+                long now = FrameLoop.Now(FrameCountType.Update);
                 if (now < openAt) return;
                 openAt = now + frameCount;
                 o.OnNext(x);
@@ -141,14 +140,14 @@ namespace UniRx
         });
 
         // The current value at once, then each change seen at a frame; completes when a watched engine object is destroyed.
-        public static IObservable<TProperty> ObserveEveryValueChanged<TSource, TProperty>(this TSource source, Func<TSource, TProperty> propertySelector,
-            FrameCountType frameCountType = FrameCountType.Update) where TSource : class => Rx.Create<TProperty>(o =>
+        public static IObservable<TProperty> ObserveEveryValueChanged<TSource, TProperty>(this TSource source, Func<TSource, TProperty> propertySelector)
+            where TSource : class => Rx.Create<TProperty>(o =>
         {
             var comparer = EqualityComparer<TProperty>.Default;
             var last = propertySelector(source);
             o.OnNext(last);
             IDisposable tick = null;
-            tick = FrameLoop.Add(frameCountType, () =>
+            tick = FrameLoop.Add(FrameCountType.Update, () =>
             {
                 if (source is UnityEngine.Object uo && uo == null) { tick.Dispose(); o.OnCompleted(); return; }
                 var now = propertySelector(source);

@@ -1,6 +1,6 @@
 // Stand-in for UniRx (Reactive Extensions for Unity): its main-thread clock. Time-based operators run on a
 // scheduler whose clock is the scaled game time (Time.time), moved on every Host.Updated; frame operators
-// count the engine loop's frames (Host.Updated / FixedUpdated / FrameEnded); coroutines run on a hidden
+// count the engine loop's frames (Host.Updated / FixedUpdated); coroutines run on a hidden
 // dispatcher object. Host.Resetting (a new play session) drops pending timers and frame subscriptions.
 extern alias SystemReactive;
 using System;
@@ -77,7 +77,7 @@ namespace UniRx
         }
     }
 
-    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+    public enum FrameCountType { Update, FixedUpdate }
 
     // Per-frame callbacks for the frame operators, one list for each kind of frame.
     internal static class FrameLoop
@@ -89,9 +89,9 @@ namespace UniRx
             public void Dispose() => Dead = true;
         }
 
-        static readonly List<Tick>[] ticks = { new List<Tick>(), new List<Tick>(), new List<Tick>() };
-        static readonly long[] counts = new long[3];      // frames of each kind run so far
-        static readonly int[] ranInFrame = { -1, -1, -1 }; // Time.frameCount of the latest run of each kind
+        static readonly List<Tick>[] ticks = { new List<Tick>(), new List<Tick>() };
+        static readonly long[] counts = new long[2];      // frames of each kind run so far
+        static readonly int[] ranInFrame = { -1, -1 };     // Time.frameCount of the latest run of each kind
 
         // Hooked when the assembly loads, so the frame numbers are right from the first frame on.
         [ModuleInitializer]
@@ -99,10 +99,9 @@ namespace UniRx
         {
             Host.Updated += () => Run(FrameCountType.Update);
             Host.FixedUpdated += () => Run(FrameCountType.FixedUpdate);
-            Host.FrameEnded += () => Run(FrameCountType.EndOfFrame);
             Host.Resetting += () =>
             {
-                for (int k = 0; k < 3; k++) { foreach (var t in ticks[k]) t.Dead = true; ticks[k].Clear(); ranInFrame[k] = -1; }
+                for (int k = 0; k < 2; k++) { foreach (var t in ticks[k]) t.Dead = true; ticks[k].Clear(); ranInFrame[k] = -1; }
             };
         }
 

@@ -15,15 +15,12 @@ namespace UniRx.Triggers
     {
         bool calledDestroy;
         readonly CompositeDisposable disposablesOnDestroy = new CompositeDisposable();
-        Subject<Unit> onDestroy;
 
         void OnDestroy()
         {
             if (calledDestroy) return;
             calledDestroy = true;
             disposablesOnDestroy.Dispose();
-            onDestroy?.OnNext(Unit.Default);
-            onDestroy?.OnCompleted();
         }
 
         public void AddDisposableOnDestroy(IDisposable disposable)

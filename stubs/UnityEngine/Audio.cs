@@ -14,10 +14,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, playOnAwake = true;
+        public float volume = 1;
+        public bool loop;
         float m_StartedAt = float.NegativeInfinity;
-        bool m_Playing, m_Paused, m_PlayedOnAwake;
+        bool m_Playing, m_PlayedOnAwake;
         readonly List<AudioClip> m_Played = new List<AudioClip>();
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
@@ -27,24 +27,24 @@ namespace UnityEngine
         {
             get
             {
-                if (!m_Playing || m_Paused || m_Clip == null || !isActiveAndEnabled) return false;
-                if (loop || m_Clip.length <= 0) return true;
-                return Time.unscaledTime - m_StartedAt < m_Clip.length / System.Math.Max(System.Math.Abs(pitch), 1e-3f);
+                if (!m_Playing || m_Clip == null || !isActiveAndEnabled) return false;
+                if (loop) return true;
+                return Time.unscaledTime - m_StartedAt < m_Clip.length;
             }
         }
 
         public void Play()
         {
             if (m_Clip == null) return;
-            m_Playing = true; m_Paused = false; m_StartedAt = Time.unscaledTime;
+            m_Playing = true; m_StartedAt = Time.unscaledTime;
             m_Played.Add(m_Clip);
         }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) m_Played.Add(clip); }
+        public void PlayOneShot(AudioClip clip) { if (clip != null) m_Played.Add(clip); }
 
         internal override void OnEngineEnable()
         {
-            if (playOnAwake && !m_PlayedOnAwake && m_Clip != null) { m_PlayedOnAwake = true; Play(); }
+            // Every source plays on awake.
+            if (!m_PlayedOnAwake && m_Clip != null) { m_PlayedOnAwake = true; Play(); }
         }
         internal override void OnEngineDisable() => m_Playing = false;
     }

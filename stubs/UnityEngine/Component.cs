@@ -112,11 +112,8 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal static Coroutine s_Current;
         internal readonly MonoBehaviour m_Owner;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-        object m_Wait;
-        float m_Until;
         internal int m_LastFrame = -1;
         internal bool m_Done;
 
@@ -133,34 +130,22 @@ namespace UnityEngine
         {
             if (m_Done) return;
             m_LastFrame = Time.frameCount;
-            if (m_Wait is WaitForSeconds && Time.time < m_Until - 1e-5f) return;
-            if (m_Wait is Coroutine c && !c.m_Done) return;
-            if (m_Wait is AsyncOperation op && !op.isDone) return;
-            m_Wait = null;
-            var prev = s_Current;
-            s_Current = this;
-            try
+            while (!m_Done)
             {
-                while (!m_Done)
+                IEnumerator top = m_Stack.Peek();
+                bool moved;
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                if (!moved)
                 {
-                    IEnumerator top = m_Stack.Peek();
-                    bool moved;
-                    try { moved = top.MoveNext(); }
-                    catch (Exception e) { Debug.LogException(e); Stop(); return; }
-                    if (!moved)
-                    {
-                        m_Stack.Pop();
-                        if (m_Stack.Count == 0) { Stop(); return; }
-                        continue;
-                    }
-                    object cur = top.Current;
-                    if (cur is IEnumerator nested) { m_Stack.Push(nested); continue; }
-                    if (cur is WaitForSeconds w) { m_Wait = w; m_Until = Time.time + w.m_Seconds; return; }
-                    if (cur is Coroutine || cur is AsyncOperation) { m_Wait = cur; return; }
-                    return; // null, WaitForEndOfFrame, WaitForFixedUpdate, anything else: next frame
+                    m_Stack.Pop();
+                    if (m_Stack.Count == 0) { Stop(); return; }
+                    continue;
                 }
+                object cur = top.Current;
+                if (cur is IEnumerator nested) { m_Stack.Push(nested); continue; }
+                return; // null or anything else: next frame
             }
-            finally { s_Current = prev; }
         }
     }
 
@@ -192,11 +177,7 @@ namespace UnityEngine
             if (!(target is MonoBehaviour) && !(target is ScriptableObject)) return;
             var m = Find(target.GetType(), name);
             if (m == null) return;
-            try
-            {
-                object result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (result is IEnumerator e && target is MonoBehaviour mb && name == "Start") mb.StartCoroutine(e);
-            }
+            try { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (ArgumentException e) { Debug.LogException(e); }
         }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Time, Debug, Application, Screen, PlayerPrefs, ScriptableObject, yields, Resources, attributes.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -19,11 +18,10 @@ namespace UnityEngine
         public static float time => (float)s_Time;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledTime => (float)s_UnscaledTime;
-        public static float unscaledDeltaTime => Host.FrameStep;
         public static float realtimeSinceStartup => (float)s_UnscaledTime;
-        public static float fixedDeltaTime { get => Host.FrameStep; set { } }
+        public static float fixedDeltaTime => Host.FrameStep;
         public static int frameCount => s_FrameCount;
-        public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0, value); }
+        public static float timeScale { get => s_TimeScale; set => s_TimeScale = value; }
     }
 
     public enum LogType { Error, Warning, Log, Exception }
@@ -74,9 +72,8 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
-        public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void DeleteAll() => s_Values.Clear();
+        // Nothing is ever stored: every key reads as its default.
+        public static int GetInt(string key, int defaultValue) => defaultValue;
     }
 
     public class ScriptableObject : Object
@@ -105,11 +102,6 @@ namespace UnityEngine
     }
 
     // ---- coroutine yields ----
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -150,8 +142,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        internal readonly Type m_Type;
+        public RequireComponent(Type requiredComponent) { m_Type = requiredComponent; }
     }
     public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

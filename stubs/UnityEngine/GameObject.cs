@@ -119,8 +119,7 @@ namespace UnityEngine
         {
             if (required)
                 foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                        if (rt != null && rt != typeof(Transform) && GetComponent(rt) == null) AddComponentInternal(rt, true);
+                    if (GetComponent(rc.m_Type) == null) AddComponentInternal(rc.m_Type, true);
             var prev = s_Owner;
             s_Owner = this;
             Component c;
@@ -142,8 +141,7 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Alive().FirstOrDefault(type.IsInstanceOfType);
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(includeInactive).OfType<T>().ToArray();
 
@@ -158,7 +156,7 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
         public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        public T[] GetComponentsInParent<T>(bool includeInactive)
         {
             var list = new List<T>();
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
@@ -170,21 +168,7 @@ namespace UnityEngine
         static IEnumerable<GameObject> SceneObjects() =>
             s_Live.Values.OfType<GameObject>().Where(g => !g.m_IsAsset && g.activeInHierarchy).ToArray();
 
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                foreach (var g in SceneObjects().Where(g => g.name == parts[0] && g.m_Transform.m_Parent == null))
-                {
-                    Transform t = g.m_Transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1) return g;
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return SceneObjects().FirstOrDefault(g => g.name == name);
-        }
+        public static GameObject Find(string name) => SceneObjects().FirstOrDefault(g => g.name == name);
         public static GameObject[] FindGameObjectsWithTag(string tag) => SceneObjects().Where(g => g.tag == tag).ToArray();
     }
 }

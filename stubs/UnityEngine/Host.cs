@@ -14,17 +14,16 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_ScenePending = new List<GameObject>();
         internal static readonly SortedDictionary<int, MonoBehaviour> s_Behaviours = new SortedDictionary<int, MonoBehaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        // Built-in components advanced once a frame after the coroutines (animators, directors).
-        internal interface ITicker { void Tick(); }
-        internal static readonly HashSet<ITicker> s_Tickers = new HashSet<ITicker>();
-        static readonly List<(Object obj, float due)> s_DestroyQueue = new List<(Object, float)>();
+        // Animators, advanced once a frame after the coroutines.
+        internal static readonly HashSet<Animator> s_Animators = new HashSet<Animator>();
+        static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly List<Assembly> s_Reload = new List<Assembly>();
         static readonly List<ScriptableObject> s_AssetsBuilt = new List<ScriptableObject>();
         internal static string s_ActiveScene = "";
         static (string name, AsyncOperation op)? s_PendingLoad;
 
-        public static float FrameStep = 0.02f;
+        public const float FrameStep = 0.02f;
         public static event Action FixedUpdated;
         public static event Action Updated;
         public static event Action FrameEnded;
@@ -36,7 +35,6 @@ namespace UnityEngine
             s_Mode = BuildMode.Assets;
             try { build(); }
             finally { s_Mode = prev; }
-            if (prev == BuildMode.Assets) return;
             var made = s_AssetsBuilt.ToArray();
             s_AssetsBuilt.Clear();
             foreach (var so in made) if (so) so.Wake();
@@ -51,7 +49,7 @@ namespace UnityEngine
             if (s_Mode != BuildMode.None) throw new InvalidOperationException("LoadScene inside a build");
             foreach (var g in Object.s_Live.Values.OfType<GameObject>().ToArray())
                 if (g && !g.m_IsAsset && g.transform.m_Parent == null && !g.m_DontDestroyOnLoad) g.DestroyNow();
-            s_DestroyQueue.RemoveAll(d => !d.obj);
+            s_DestroyQueue.RemoveAll(o => !o);
             s_ActiveScene = name;
             s_Mode = BuildMode.Scene;
             var pending = new List<GameObject>();
@@ -91,10 +89,8 @@ namespace UnityEngine
             s_PendingLoad = (name, op);
         }
 
-        internal static void QueueDestroy(Object obj, float delay)
-        {
-            s_DestroyQueue.Add((obj, Time.time + delay));
-        }
+        // Destroyed at the end of the frame.
+        internal static void QueueDestroy(Object obj) => s_DestroyQueue.Add(obj);
 
         static MonoBehaviour[] Running() =>
             s_Behaviours.Values.Where(b => !b.m_Destroyed && b.m_EnableCalled && b.m_GameObject.Live).ToArray();
@@ -156,7 +152,7 @@ namespace UnityEngine
             foreach (var co in s_Coroutines.ToArray())
                 if (!co.m_Done && co.m_LastFrame != Time.frameCount) co.Advance();
             s_Coroutines.RemoveAll(c => c.m_Done);
-            foreach (var t in s_Tickers.ToArray()) if (!(t is Object o) || o) t.Tick();
+            foreach (var a in s_Animators.ToArray()) if (a) a.Tick();
             Send(Running().Where(b => Messages.Has(b.GetType(), "LateUpdate")).ToArray(), "LateUpdate");
             Raise(Updated);
             DestroyDue();
@@ -165,10 +161,9 @@ namespace UnityEngine
 
         static void DestroyDue()
         {
-            float now = Time.time + 1e-5f;
-            var due = s_DestroyQueue.Where(d => d.due <= now).ToArray();
-            s_DestroyQueue.RemoveAll(d => d.due <= now);
-            foreach (var d in due) if (d.obj) d.obj.DestroyNow();
+            var due = s_DestroyQueue.ToArray();
+            s_DestroyQueue.Clear();
+            foreach (var o in due) if (o) o.DestroyNow();
         }
 
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
@@ -186,13 +181,12 @@ namespace UnityEngine
             Object.s_Live.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_Tickers.Clear();
+            s_Animators.Clear();
             s_DestroyQueue.Clear();
             s_Scenes.Clear();
             s_PendingLoad = null;
             s_ActiveScene = "";
             Time.ResetClock();
-            PlayerPrefs.DeleteAll();
             Physics2D.ResetState();
             Camera.s_Cameras.Clear();
             Raise(Resetting);
@@ -231,12 +225,6 @@ namespace UnityEngine
         }
 
         static readonly string[] s_Layers = new string[32];
-        static Host() { ResetLayers(); }
-        static void ResetLayers()
-        {
-            Array.Clear(s_Layers);
-            s_Layers[0] = "Default"; s_Layers[1] = "TransparentFX"; s_Layers[2] = "Ignore Raycast"; s_Layers[4] = "Water"; s_Layers[5] = "UI";
-        }
         public static int DefineLayer(string name)
         {
             int i = Array.IndexOf(s_Layers, name);

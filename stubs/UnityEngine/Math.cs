@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): vectors, quaternions, Mathf, Color, Bounds, Rect, Random.
+// Stand-in for the Unity engine (UnityEngine): vectors, quaternions, Mathf, Color, Bounds, Random.
 using System;
 using System.Globalization;
 
@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
+        public float this[int i] => i == 0 ? x : y;
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
         public float sqrMagnitude => x * x + y * y;
@@ -126,13 +126,6 @@ namespace UnityEngine
             else { float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2; q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s); }
             return q.Normalized();
         }
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 a = from.normalized, b = to.normalized; float d = Vector3.Dot(a, b);
-            if (d < -0.999999f) { Vector3 ax = Vector3.Cross(Vector3.right, a); if (ax.sqrMagnitude < 1e-6f) ax = Vector3.Cross(Vector3.up, a); return AngleAxis(180, ax); }
-            Vector3 c = Vector3.Cross(a, b);
-            return new Quaternion(c.x, c.y, c.z, 1 + d).Normalized();
-        }
         internal Quaternion Normalized()
         {
             float n = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
@@ -150,7 +143,6 @@ namespace UnityEngine
                 float ez = (float)Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set => this = Euler(value);
         }
         static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; if (a >= 359.9999f) a = 0; return a; }
 
@@ -212,16 +204,8 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get => extents * 2; set => extents = value * 0.5f; }
+        public Vector3 size => extents * 2;
         public override string ToString() => $"Center: {center}, Extents: {extents}";
-    }
-
-    [Serializable]
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public override string ToString() => $"(x:{x}, y:{y}, width:{width}, height:{height})";
     }
 
     // Seedable; Range(int,int) max-exclusive, Range(float,float) inclusive.

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace UnityEngine
@@ -11,11 +10,10 @@ namespace UnityEngine
     // Public and [SerializeField] fields, by the engine's serialization rule; engine objects as {"instanceID":n}.
     public static class JsonUtility
     {
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
-            return WriteFields(obj, 0).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
+            return WriteFields(obj, 0).ToJsonString();
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
@@ -44,25 +42,19 @@ namespace UnityEngine
             return WriteFields(v ?? Serialization.NewInstance(t), depth);
         }
 
-        // The engine's own bookkeeping fields (enabled flag, ...) stay out of the JSON.
-        static IEnumerable<System.Reflection.FieldInfo> JsonFields(Type t)
-        {
-            foreach (var f in Serialization.Fields(t))
-                if (!(typeof(Object).IsAssignableFrom(f.DeclaringType) && f.DeclaringType.Assembly == typeof(Object).Assembly)) yield return f;
-        }
 
         static JsonObject WriteFields(object v, int depth)
         {
             var obj = new JsonObject();
             if (depth > 10) return obj;
-            foreach (var f in JsonFields(v.GetType())) obj[f.Name] = Write(f.GetValue(v), f.FieldType, depth + 1);
+            foreach (var f in Serialization.Fields(v.GetType())) obj[f.Name] = Write(f.GetValue(v), f.FieldType, depth + 1);
             return obj;
         }
 
         static void Overwrite(JsonObject json, object target)
         {
             if (json == null) return;
-            foreach (var f in JsonFields(target.GetType()))
+            foreach (var f in Serialization.Fields(target.GetType()))
                 if (json.TryGetPropertyValue(f.Name, out var node) && !typeof(Object).IsAssignableFrom(f.FieldType))
                     f.SetValue(target, Read(node, f.FieldType, f.GetValue(target)));
         }
@@ -100,51 +92,10 @@ namespace UnityEngine
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused, Playing }
-    public enum DirectorWrapMode { Hold, Loop, None }
-    public enum DirectorUpdateMode { GameTime, UnscaledGameTime }
-
-    public class PlayableAsset : ScriptableObject
+    // No asset is ever set, so nothing plays: Stop (all the scripts call) has nothing to stop.
+    public class PlayableDirector : Behaviour
     {
-        public double length = 1;
-        public virtual double duration => length;
-    }
-
-    // Plays its asset over game time: time runs from 0 to duration, then it holds, loops or stops.
-    public class PlayableDirector : Behaviour, Host.ITicker
-    {
-        [SerializeField] PlayableAsset m_Asset;
-        public bool playOnAwake = true;
-        public DirectorWrapMode extrapolationMode = DirectorWrapMode.None;
-        public DirectorUpdateMode timeUpdateMode = DirectorUpdateMode.GameTime;
-        PlayState m_State = PlayState.Paused;
-        bool m_Started;
-        public double time { get; set; }
-        public double initialTime { get; set; }
-        public double duration => m_Asset != null ? m_Asset.duration : 0;
-
-        public void Play() { if (!isActiveAndEnabled) return; m_State = PlayState.Playing; Host.s_Tickers.Add(this); }
-        public void Stop()
-        {
-            m_State = PlayState.Paused; time = initialTime; Host.s_Tickers.Remove(this);
-        }
-
-        internal override void OnEngineEnable()
-        {
-            if (playOnAwake && !m_Started && m_Asset != null) { m_Started = true; time = initialTime; Play(); }
-            else if (m_State == PlayState.Playing) Host.s_Tickers.Add(this);
-        }
-        internal override void OnEngineDisable() { if (m_State == PlayState.Playing) Stop(); Host.s_Tickers.Remove(this); }
-
-        void Host.ITicker.Tick()
-        {
-            if (m_State != PlayState.Playing) return;
-            time += timeUpdateMode == DirectorUpdateMode.UnscaledGameTime ? Time.unscaledDeltaTime : Time.deltaTime;
-            if (time < duration) return;
-            if (extrapolationMode == DirectorWrapMode.Loop && duration > 0) time %= duration;
-            else if (extrapolationMode == DirectorWrapMode.Hold) time = duration;
-            else Stop();
-        }
+        public void Stop() { }
     }
 }
 

@@ -23,8 +23,7 @@ namespace UnityEngine
         internal bool m_Destroyed;
         internal bool m_IsAsset;             // made inside Host.BuildAssets
         string m_Name = "";
-        HideFlags m_HideFlags;
-        public HideFlags hideFlags { get => m_HideFlags; set => m_HideFlags = value; }
+        public HideFlags hideFlags { get; set; }
 
         public Object()
         {
@@ -63,15 +62,13 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => s_Live.Values.Where(o => o is T && InScene(o)).Cast<T>().ToArray();
 
         // ---- destroying ----
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
             if (obj is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
-            Host.QueueDestroy(obj, t);
+            Host.QueueDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (IsNull(obj)) return;
             if (obj is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
@@ -94,12 +91,12 @@ namespace UnityEngine
         }
 
         // ---- instantiating ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
@@ -126,11 +123,7 @@ namespace UnityEngine
                 if (parent != null) rt.SetParent(parent, true);
                 rt.position = pos.Value; rt.rotation = rot.Value;
             }
-            else if (parent != null)
-            {
-                if (worldStays) { rt.SetParent(parent, false); rt.position = srcRoot.transform.position; rt.rotation = srcRoot.transform.rotation; }
-                else rt.SetParent(parent, false);
-            }
+            else if (parent != null) rt.SetParent(parent, false);
             else { rt.localPosition = srcRoot.transform.position; rt.localRotation = srcRoot.transform.rotation; }
 
             foreach (var g in made) g.m_Building = false;
@@ -142,7 +135,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, building: true);
             made.Add(go);
-            go.m_ActiveSelf = src.m_ActiveSelf; go.tag = src.tag; go.layer = src.layer; go.hideFlags = src.hideFlags;
+            go.m_ActiveSelf = src.m_ActiveSelf; go.tag = src.tag; go.layer = src.layer;
             map[src] = go;
             Transform st = src.transform, t = go.transform;
             map[st] = t;

@@ -5,14 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    [Flags] public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
-
     [Serializable]
     public struct LayerMask
     {
         [SerializeField] int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
+        public int value => m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         public static int NameToLayer(string layerName) => Host.LayerIndex(layerName);
         public static int GetMask(params string[] layerNames)
@@ -26,59 +23,32 @@ namespace UnityEngine
     [Serializable]
     public struct ContactFilter2D
     {
-        public bool useTriggers, useLayerMask, useDepth, useOutsideDepth;
+        public bool useLayerMask;
         public LayerMask layerMask;
-        public float minDepth, maxDepth;
-        public bool IsFilteringTrigger(Collider2D c) => !useTriggers && c.isTrigger;
-        public bool IsFilteringLayerMask(GameObject g) => useLayerMask && (layerMask.value & (1 << g.layer)) == 0;
-        internal bool Accepts(Collider2D c) =>
-            !IsFilteringTrigger(c) && !IsFilteringLayerMask(c.gameObject) &&
-            (!useDepth || (c.transform.position.z >= minDepth && c.transform.position.z <= maxDepth) != useOutsideDepth);
+        // Triggers are never hit.
+        internal bool Accepts(Collider2D c) => !c.isTrigger && !(useLayerMask && (layerMask.value & (1 << c.gameObject.layer)) == 0);
     }
 
     public class Rigidbody2D : Component
     {
-        [SerializeField] RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
         [SerializeField] Vector2 m_Velocity;
-        [SerializeField] float m_AngularVelocity;
-        public float mass = 1, drag, gravityScale = 1;
-        public bool simulated = true, freezeRotation;
-        public RigidbodyConstraints2D constraints;
-        internal Vector2? m_MoveTarget;
-        internal float? m_RotateTarget;
-        Vector2 m_Force;
+        // Set by the start, read by nothing: no gravity (a top-down game), force or drag, so every body moves by its velocity.
+        public float gravityScale = 1;
+        public bool isKinematic;
+        Vector2? m_MoveTarget;
 
-        public RigidbodyType2D bodyType { get => m_BodyType; set { m_BodyType = value; if (value == RigidbodyType2D.Static) { m_Velocity = Vector2.zero; m_AngularVelocity = 0; } } }
-        public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public Vector2 velocity { get => m_Velocity; set { if (m_BodyType != RigidbodyType2D.Static) m_Velocity = value; } }
+        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
         public Vector2 position
         {
             get => transform.position;
             set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
         }
-        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
         public void MovePosition(Vector2 p) => m_MoveTarget = p;
 
         internal void Integrate(float dt)
         {
-            if (!simulated) { m_MoveTarget = null; m_RotateTarget = null; return; }
             if (m_MoveTarget.HasValue) { position = m_MoveTarget.Value; m_MoveTarget = null; }
-            else if (m_BodyType != RigidbodyType2D.Static)
-            {
-                if (m_BodyType == RigidbodyType2D.Dynamic)
-                {
-                    m_Velocity += (Physics2D.gravity * gravityScale + m_Force / Math.Max(mass, 1e-4f)) * dt;
-                    if (drag > 0) m_Velocity *= 1f / (1f + drag * dt);
-                }
-                Vector2 v = m_Velocity;
-                if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
-                if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
-                if (v != Vector2.zero) position += v * dt;
-            }
-            m_Force = Vector2.zero;
-            if (m_RotateTarget.HasValue) { rotation = m_RotateTarget.Value; m_RotateTarget = null; }
-            else if (m_AngularVelocity != 0 && !freezeRotation && (constraints & RigidbodyConstraints2D.FreezeRotation) == 0)
-                rotation += m_AngularVelocity * dt;
+            else if (m_Velocity != Vector2.zero) position += m_Velocity * dt;
         }
     }
 
@@ -107,12 +77,11 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         [SerializeField] Vector2 m_Size = Vector2.one;
-        public float edgeRadius;
         public Vector2 size { get => m_Size; set => m_Size = value; }
         internal override Physics2D.Shape2D Shape()
         {
             Vector2 c = WorldOffsetCenter(out Vector3 s);
-            float hx = Math.Abs(m_Size.x * s.x) / 2 + edgeRadius, hy = Math.Abs(m_Size.y * s.y) / 2 + edgeRadius;
+            float hx = Math.Abs(m_Size.x * s.x) / 2, hy = Math.Abs(m_Size.y * s.y) / 2;
             Vector3 r = transform.right, u = transform.up;   // AABB of the rotated box
             return Physics2D.Shape2D.Box(c, new Vector2(Math.Abs(r.x) * hx + Math.Abs(u.x) * hy, Math.Abs(r.y) * hx + Math.Abs(u.y) * hy));
         }
@@ -152,22 +121,13 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        // Top-down game: no gravity unless the host sets one.
-        public static Vector2 gravity = Vector2.zero;
-        public static bool queriesStartInColliders = true;
-        public static bool callbacksOnDisable = true;
-
         static readonly int[] s_IgnoreMask = new int[32];
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
             if (ignore) { s_IgnoreMask[layer1] |= 1 << layer2; s_IgnoreMask[layer2] |= 1 << layer1; }
-            else { s_IgnoreMask[layer1] &= ~(1 << layer2); s_IgnoreMask[layer2] &= ~(1 << layer1); }
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (s_IgnoreMask[layer1] & (1 << layer2)) != 0;
 
-        static readonly HashSet<(Collider2D a, Collider2D b)> s_IgnoredPairs = new HashSet<(Collider2D, Collider2D)>();
-
-        internal static void ResetState() { s_Contacts.Clear(); s_IgnoredPairs.Clear(); }
+        internal static void ResetState() => s_Contacts.Clear();
 
         // ---- shapes ----
         internal struct Shape2D
@@ -260,10 +220,9 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && bodies[i] == null && bodies[j] == null) continue;
                     if (bodies[i] != null && bodies[i] == bodies[j]) continue;
-                    if (GetIgnoreLayerCollision(a.m_GameObject.layer, b.m_GameObject.layer)) continue;
+                    if ((s_IgnoreMask[a.m_GameObject.layer] & (1 << b.m_GameObject.layer)) != 0) continue;
                     if (!Overlaps(shapes[i], shapes[j]) || !Pair(a, shapes[i], b, shapes[j])) continue;
                     var k = Key(a, b);
-                    if (s_IgnoredPairs.Contains(k)) continue;
                     now.Add(k);
                     if (!s_Contacts.ContainsKey(k)) { s_Contacts[k] = new Contact2D { trigger = trigger }; entered.Add((k.Item1, k.Item2, trigger)); }
                 }
@@ -288,10 +247,7 @@ namespace UnityEngine
         // A collider stops touching when it is disabled, deactivated or destroyed.
         internal static void Gone(Collider2D c)
         {
-            foreach (var k in s_Contacts.Keys.Where(k => k.a == c || k.b == c).ToArray())
-            {
-                if (callbacksOnDisable) Exit(k); else s_Contacts.Remove(k);
-            }
+            foreach (var k in s_Contacts.Keys.Where(k => k.a == c || k.b == c).ToArray()) Exit(k);
         }
 
         static IEnumerable<MonoBehaviour> Receivers(Collider2D self)
@@ -369,18 +325,16 @@ namespace UnityEngine
                 if (!accept(c)) continue;
                 var whole = c.Shape();
                 float t = float.PositiveInfinity;
-                Shape2D s = whole;
-                Vector2 end = still || distance <= 0 ? origin : origin + d * Math.Min(distance, 1e6f);
+                Vector2 end = still || distance <= 0 ? origin : origin + d * distance;
                 Vector2 rr = new Vector2(radius, radius);
                 foreach (var part in c.Compound ? c.Parts(Vector2.Min(origin, end) - rr, Vector2.Max(origin, end) + rr) : new[] { whole })
                 {
                     float pt;
                     if (still || distance <= 0) { if (!Overlaps(Shape2D.Circle(origin, radius), part)) continue; pt = 0; }
                     else if (!Sweep(origin, radius, d, part, out pt) || pt > distance) continue;
-                    if (pt < t) { t = pt; s = part; }
+                    if (pt < t) t = pt;
                 }
                 if (float.IsPositiveInfinity(t)) continue;
-                if (t == 0 && !queriesStartInColliders && Overlaps(Shape2D.Circle(origin, 0), s)) continue;
                 hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
@@ -394,7 +348,7 @@ namespace UnityEngine
             return n;
         }
 
-        public static int CircleCast(Vector2 origin, float radius, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity) =>
+        public static int CircleCast(Vector2 origin, float radius, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance) =>
             Fill(Cast(origin, radius, direction, distance, contactFilter.Accepts), results);
     }
 }

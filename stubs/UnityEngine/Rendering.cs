@@ -4,42 +4,19 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object { }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { }
-    }
-
-    // Blank placeholder art with a size: its texture is blank, only rect, pivot and pixelsPerUnit matter.
+    // Blank placeholder art with a size: only its size in whole pixels (100 to a unit) matters; the pivot is its centre.
     public sealed class Sprite : Object
     {
-        [SerializeField] Texture2D m_Texture;
-        [SerializeField] Rect m_Rect;
-        [SerializeField] Vector2 m_Pivot;        // in pixels from the rect's lower-left
-        [SerializeField] float m_PixelsPerUnit = 100;
+        [SerializeField] Vector2 m_Pixels;
 
-        // Host-side: a blank sprite of that size in world units, pivot at its centre (or pivot given normalized).
-        public Sprite(string name, Vector2 sizeInUnits, float pixelsPerUnit = 100, Vector2? pivot = null)
+        // Host-side: a blank sprite of that size in world units, pivot at its centre.
+        public Sprite(string name, Vector2 sizeInUnits)
         {
             this.name = name;
-            m_PixelsPerUnit = pixelsPerUnit;
-            int w = Mathf.Max(1, Mathf.RoundToInt(sizeInUnits.x * pixelsPerUnit)), h = Mathf.Max(1, Mathf.RoundToInt(sizeInUnits.y * pixelsPerUnit));
-            m_Texture = new Texture2D(w, h) { name = name };
-            m_Rect = new Rect(0, 0, w, h);
-            Vector2 p = pivot ?? new Vector2(0.5f, 0.5f);
-            m_Pivot = new Vector2(p.x * w, p.y * h);
+            m_Pixels = new Vector2(Mathf.Max(1, Mathf.RoundToInt(sizeInUnits.x * 100)), Mathf.Max(1, Mathf.RoundToInt(sizeInUnits.y * 100)));
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0.2f);
-                Vector3 center = new Vector3((m_Rect.width / 2 - m_Pivot.x) / m_PixelsPerUnit, (m_Rect.height / 2 - m_Pivot.y) / m_PixelsPerUnit, 0);
-                return new Bounds(center, size);
-            }
-        }
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(m_Pixels.x / 100, m_Pixels.y / 100, 0.2f));
     }
 
     public class Renderer : Component
@@ -71,9 +48,8 @@ namespace UnityEngine
         [SerializeField] float m_OrthographicSize = 5;
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 
-        // The first enabled camera tagged "MainCamera" (Unity's rule), else the first enabled camera.
-        public static Camera main =>
-            s_Cameras.FirstOrDefault(c => c && c.CompareTag("MainCamera")) ?? s_Cameras.FirstOrDefault(c => c);
+        // The first enabled camera (no camera is tagged "MainCamera").
+        public static Camera main => s_Cameras.FirstOrDefault(c => c);
 
         internal override void OnEngineEnable() { if (!s_Cameras.Contains(this)) s_Cameras.Add(this); }
         internal override void OnEngineDisable() => s_Cameras.Remove(this);

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single }
-
     public struct Scene
     {
         internal string m_Name;
@@ -15,8 +13,7 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() => new Scene { m_Name = Host.s_ActiveScene };
         // The load runs at the start of the next frame; the operation is done from then on.
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
             Host.LoadSceneLater(sceneName, op);

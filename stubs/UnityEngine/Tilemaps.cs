@@ -19,24 +19,19 @@ namespace UnityEngine
 
     public class GridLayout : Behaviour
     {
-        public virtual Vector3 cellSize { get => Vector3.one; set { } }
-        public virtual Vector3 cellGap { get => Vector3.zero; set { } }
-        Vector3 Step => cellSize + cellGap;
-        public Vector3 CellToLocal(Vector3Int cell) => new Vector3(cell.x * Step.x, cell.y * Step.y, cell.z * cellSize.z);
+        public virtual Vector3 cellSize => Vector3.one;
+        public Vector3 CellToLocal(Vector3Int cell) => new Vector3(cell.x * cellSize.x, cell.y * cellSize.y, cell.z * cellSize.z);
         public Vector3 GetCellCenterLocal(Vector3Int cell) => CellToLocal(cell) + new Vector3(cellSize.x / 2, cellSize.y / 2, cellSize.z / 2);
         public Vector3 CellToWorld(Vector3Int cell) => transform.TransformPoint(CellToLocal(cell));
         public Vector3 GetCellCenterWorld(Vector3Int cell) => transform.TransformPoint(GetCellCenterLocal(cell));
         public Vector3Int LocalToCell(Vector3 local) => new Vector3Int(
-            Mathf.FloorToInt(Step.x == 0 ? 0 : local.x / Step.x), Mathf.FloorToInt(Step.y == 0 ? 0 : local.y / Step.y), Mathf.FloorToInt(cellSize.z == 0 ? 0 : local.z / cellSize.z));
+            Mathf.FloorToInt(local.x / cellSize.x), Mathf.FloorToInt(local.y / cellSize.y), Mathf.FloorToInt(cellSize.z == 0 ? 0 : local.z / cellSize.z));
         public Vector3Int WorldToCell(Vector3 world) => LocalToCell(transform.InverseTransformPoint(world));
     }
 
     public class Grid : GridLayout
     {
-        [SerializeField] Vector3 m_CellSize = new Vector3(1, 1, 0);
-        [SerializeField] Vector3 m_CellGap;
-        public override Vector3 cellSize { get => m_CellSize; set => m_CellSize = value; }
-        public override Vector3 cellGap { get => m_CellGap; set => m_CellGap = value; }
+        public override Vector3 cellSize => new Vector3(1, 1, 0);
     }
 }
 
@@ -46,9 +41,7 @@ namespace UnityEngine.Tilemaps
 
     public class Tile : TileBase
     {
-        public enum ColliderType { None, Sprite }
         public Sprite sprite;
-        public ColliderType colliderType = ColliderType.Sprite;
     }
 
     public class Tilemap : GridLayout
@@ -60,8 +53,7 @@ namespace UnityEngine.Tilemaps
         BoundsInt? m_Bounds;
 
         public Grid layoutGrid => GetComponentInParent<Grid>(true);
-        public override Vector3 cellSize { get => layoutGrid != null ? layoutGrid.cellSize : Vector3.one; set { } }
-        public override Vector3 cellGap { get => layoutGrid != null ? layoutGrid.cellGap : Vector3.zero; set { } }
+        public override Vector3 cellSize => layoutGrid != null ? layoutGrid.cellSize : Vector3.one;
 
         Dictionary<Vector3Int, TileBase> Map
         {
@@ -103,7 +95,7 @@ namespace UnityEngine.Tilemaps
         }
     }
 
-    // Collides as the union of its tilemap's painted cells (tiles whose colliderType is None are left out).
+    // Collides as the union of its tilemap's painted cells.
     public class TilemapCollider2D : Collider2D
     {
         internal override bool Compound => true;
@@ -135,7 +127,7 @@ namespace UnityEngine.Tilemaps
                     {
                         var cell = new Vector3Int(x, y, z);
                         var tile = tm.GetTile(cell);
-                        if (tile == null || (tile is Tile t && t.colliderType == Tile.ColliderType.None)) continue;
+                        if (tile == null) continue;
                         Vector3 w = tm.GetCellCenterWorld(cell);
                         yield return Physics2D.Shape2D.Box(new Vector2(w.x, w.y) + off, half);
                     }
@@ -160,6 +152,6 @@ namespace UnityEngine.Tilemaps
         }
         public bool SetPositionProperty(Vector3Int position, string name, int value) { Put(position, name); return true; }
 
-        public Vector3Int[] GetAllPositions(string propertyName) => m_Entries.Where(e => e.name == propertyName).Select(e => e.position).Distinct().ToArray();
+        public Vector3Int[] GetAllPositions(string propertyName) => m_Entries.Where(e => e.name == propertyName).Select(e => e.position).ToArray();
     }
 }

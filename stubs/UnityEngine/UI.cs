@@ -67,28 +67,24 @@ namespace UnityEngine.UI
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        [SerializeField] bool m_Interactable = true;
-        public virtual bool IsInteractable() => m_Interactable;
-    }
+    public class Selectable : UIBehaviour { }
 
     public class Button : Selectable
     {
-        // A click goes through only while its button is active and interactable.
+        // A click goes through only while its button is active.
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
             internal Button m_Owner;
             public new void Invoke()
             {
-                if (m_Owner != null && !(m_Owner.IsActive() && m_Owner.IsInteractable())) return;
+                if (!m_Owner.IsActive()) return;
                 base.Invoke();
             }
         }
-        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public Button() { m_OnClick.m_Owner = this; }
-        public ButtonClickedEvent onClick { get => m_OnClick; set { m_OnClick = value; if (value != null) value.m_Owner = this; } }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     public class Toggle : Selectable
