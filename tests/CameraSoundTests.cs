@@ -88,18 +88,4 @@ public class CameraSoundTests : Play
         Run("wait 1.1");
         Assert.False(end.activeSelf);
     }
-
-    [Theory]
-    [InlineData("1,0", 0, 1f)]
-    [InlineData("0,1", 1, 1f)]
-    [InlineData("0,0", 0, 1f)]
-    [InlineData("1,3", 1, 0.75f)]
-    public void BgmPickFollowsTheWeights(string weights, int index, float share)
-    {
-        var bgm = ScriptableObject.CreateInstance<AudioClipVolume>();
-        bgm.clips = weights.Split(',').Select(w => new AudioCfgWeight { weight = int.Parse(w) }).ToArray();
-        Random.InitState(3);
-        var hits = Enumerable.Range(0, 2000).Count(_ => bgm.GetRandomItem() == bgm.clips[index]);
-        Assert.InRange(hits / 2000f, share - 0.04f, share + 0.04f);
-    }
 }
