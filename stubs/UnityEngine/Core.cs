@@ -56,7 +56,8 @@ namespace UnityEngine
             {
                 if (s_DataPath == null)
                 {
-                    s_DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
+                    // One folder for every run, so a save is there for the next start.
+                    s_DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-data");
                     System.IO.Directory.CreateDirectory(s_DataPath);
                 }
                 return s_DataPath;
