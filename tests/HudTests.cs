@@ -25,6 +25,12 @@ public class HudTests : Play
         Assert.Equal("70/100", ui.hpText.text);
         Assert.Equal(0.7f, ui.hpBar.fillAmount, 2);
         Assert.Equal(0.5f, ui.expBar.fillAmount, 2);
+
+        Player.weaponManager.AddWeapon(Assets.trident, 1);
+        Run("click WeaponSlot2");
+        Player.weaponManager.AddWeapon(Assets.gun, 2);
+        var equipped = Find("Equipped").GetComponent<ItemOnUI>();
+        Assert.Equal(((ItemCfg)Assets.trident, "Lv 1"), (equipped.cfg, equipped.countTxt.text));
     }
 
     [Fact]
