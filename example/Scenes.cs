@@ -233,8 +233,12 @@ public static class Scenes
     static void End()
     {
         var end = Go("End");
-        end.Add<Animator>();
         end.Add<AudioSource>();
+        // The End animator: one 3 s state that plays the end music and hides the object once left.
+        var sound = Asset<SoundStateBehaviour>("EndSound", s => { s.clip = Clip("end"); s.loop = true; });
+        var ctrl = new RuntimeAnimatorController { name = "End" };
+        ctrl.AddState("Show", 3, sound, Asset<EndClose>("EndClose")).AddTransition(ctrl.AddState("Done"));
+        end.Add<Animator>(a => a.runtimeAnimatorController = ctrl);
         end.Child<Text>("Thanks").text = "The End";
     }
 

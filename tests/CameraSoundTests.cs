@@ -74,18 +74,12 @@ public class CameraSoundTests : Play
     {
         Start("End");
         var end = Find("End");
-        var sound = ScriptableObject.CreateInstance<SoundStateBehaviour>();
-        sound.clip = new AudioClip("end", 5);
-        sound.loop = true;
-        var ctrl = new RuntimeAnimatorController();
-        var show = ctrl.AddState("Show", 1, sound, ScriptableObject.CreateInstance<EndClose>());
-        show.AddTransition(ctrl.AddState("Done"));
-        end.GetComponent<Animator>().runtimeAnimatorController = ctrl;
         var source = end.GetComponent<AudioSource>();
-        Assert.Equal(new[] { sound.clip }, source.played);
-        Assert.True(source.loop);
+        Assert.Equal(new[] { "end" }, source.played.Select(c => c.name));
+        Assert.True(source.loop && source.isPlaying);
+        Run("wait 2.9");
         Assert.True(end.activeSelf);
-        Run("wait 1.1");
+        Run("wait 0.2");
         Assert.False(end.activeSelf);
     }
 }

@@ -56,7 +56,7 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get => m_Controller;
-            set { m_Controller = value; m_State = null; if (isActiveAndEnabled) EnterDefault(); }
+            set { m_Controller = value; m_State = null; if (Host.s_Animators.Contains(this)) EnterDefault(); }
         }
 
         // Unity's hash: CRC-32 of the name.
