@@ -47,7 +47,7 @@ namespace UnityEngine.Networking
     {
         public GameObject playerPrefab;
         public NetworkClient client;
-        public bool isNetworkActive { get; private set; }
+        bool isNetworkActive;
 
         NetworkConnection localConnection;
 

@@ -69,11 +69,10 @@ namespace UniRx
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public interface IMessagePublisher { }
     public interface IMessageReceiver { IObservable<T> Receive<T>(); }
 
     // Messages go to the receivers of exactly their type.
-    public class MessageBroker : IMessagePublisher, IMessageReceiver
+    public class MessageBroker : IMessageReceiver
     {
         public static MessageBroker Default { get; private set; } = new MessageBroker();
         static MessageBroker() { Host.Resetting += () => Default = new MessageBroker(); }

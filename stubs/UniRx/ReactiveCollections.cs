@@ -8,18 +8,16 @@ namespace UniRx
 {
     public struct CollectionAddEvent<T>
     {
-        public int Index { get; }
         public T Value { get; }
-        public CollectionAddEvent(int index, T value) { Index = index; Value = value; }
-        public override string ToString() => $"Index:{Index} Value:{Value}";
+        public CollectionAddEvent(T value) { Value = value; }
+        public override string ToString() => $"Value:{Value}";
     }
 
     public struct CollectionRemoveEvent<T>
     {
-        public int Index { get; }
         public T Value { get; }
-        public CollectionRemoveEvent(int index, T value) { Index = index; Value = value; }
-        public override string ToString() => $"Index:{Index} Value:{Value}";
+        public CollectionRemoveEvent(T value) { Value = value; }
+        public override string ToString() => $"Value:{Value}";
     }
 
     public class ReactiveCollection<T> : IEnumerable<T>
@@ -35,15 +33,13 @@ namespace UniRx
         public void Add(T item)
         {
             items.Add(item);
-            added?.OnNext(new CollectionAddEvent<T>(items.Count - 1, item));
+            added?.OnNext(new CollectionAddEvent<T>(item));
         }
 
         public bool Remove(T item)
         {
-            int i = items.IndexOf(item);
-            if (i < 0) return false;
-            items.RemoveAt(i);
-            removed?.OnNext(new CollectionRemoveEvent<T>(i, item));
+            if (!items.Remove(item)) return false;
+            removed?.OnNext(new CollectionRemoveEvent<T>(item));
             return true;
         }
 

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Transform (hierarchy and position/rotation/scale math).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -14,7 +13,6 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
