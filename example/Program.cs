@@ -104,7 +104,12 @@ public static class Program
                 foreach (var go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
                     .Where(g => g.activeInHierarchy && g.name.Contains(arg)))
                 {
-                    sb.AppendLine($"{go.name} {Pos(go.transform.position)}");
+                    sb.Append($"{go.name} {Pos(go.transform.position)}");
+                    var text = go.GetComponent<Text>()?.text ?? go.GetComponent<TMPro.TMP_Text>()?.text;
+                    if (!string.IsNullOrEmpty(text)) sb.Append($" \"{text}\"");
+                    var audio = go.GetComponent<AudioSource>();
+                    if (audio != null && audio.isPlaying) sb.Append($" playing {audio.clip.name}");
+                    sb.AppendLine();
                 }
                 return sb.ToString();
             default:

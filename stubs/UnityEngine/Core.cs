@@ -49,7 +49,9 @@ namespace UnityEngine
     public static class Application
     {
         static string s_DataPath;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        // Read from the machine, as Unity does: a Chinese UI culture is Chinese, any other English.
+        public static SystemLanguage systemLanguage { get; set; } =
+            System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.Chinese : SystemLanguage.English;
         public static string persistentDataPath
         {
             get
