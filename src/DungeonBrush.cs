@@ -28,8 +28,8 @@ public class DungeonBrush : MonoBehaviour
         var maxY = map.GetUpperBound(1);
         // Top-down order matters: each wall clears the walls tile above it, so in a vertical run
         // only the lowest cell keeps one; the rest show just the foreground top.
-        for (var y = maxY-1; y >=0; y--) {
-			for (var x = 0; x < maxX; x++) {
+        for (var y = maxY; y >=0; y--) {
+			for (var x = 0; x <= maxX; x++) {
                 if (map[x, y] == 0)
                 {
                     PaintFloor(new Vector3Int(x, y, 0));
@@ -48,9 +48,9 @@ public class DungeonBrush : MonoBehaviour
         var maxY = map.GetUpperBound(1);
         // Bottom-up order: each wall clears the cell above before that cell is painted, so every
         // wall cell keeps its walls tile.
-        for (var y = 0; y < maxY; y++)
+        for (var y = 0; y <= maxY; y++)
         {
-            for (var x = 0; x < maxX; x++)
+            for (var x = 0; x <= maxX; x++)
             {
                 var tileType = map[x, y].type;
 
@@ -121,7 +121,7 @@ public class DungeonBrush : MonoBehaviour
     {
         var p = pos;
         p.z=0;
-        return floor.GetTile(p+ Vector3Int.down) == null;
+        return floor.GetTile(p+ Vector3Int.down) != null;
     }
 
     bool IsWall(int x,int y,int maxX,int maxY,int[,] map)

@@ -111,7 +111,21 @@ public class MapTests : Play
         brush.PaintMapTile(tiles);
         Assert.Equal(floor, brush.floor.GetTile(Vector3Int.zero) != null);
         Assert.Equal(wall, brush.walls.GetTile(Vector3Int.zero) != null);
-        Assert.Null(brush.floor.GetTile(new Vector3Int(2, 0, 0)));
+        var last = new Vector3Int(2, 2, 0);
+        Assert.Equal((floor, wall), (brush.floor.GetTile(last) != null, brush.walls.GetTile(last) != null));
+    }
+
+    [Fact]
+    public void BrushPaintsTheLastCellAndBottomWallsOverFloor()
+    {
+        var brush = Fresh(() => Assets.dungeonMap).levelGenerator.brush;
+        brush.PaintMap(new int[3, 3]);
+        Assert.NotNull(brush.floor.GetTile(new Vector3Int(2, 2, 0)));
+        var overFloor = new Vector3Int(5, 6, 1);
+        var overNothing = new Vector3Int(7, 6, 1);
+        brush.PaintMapList(new List<Vector3Int> { new Vector3Int(5, 5, 0), overFloor, overNothing });
+        Assert.Same(brush.cfg.m_wallBottom, brush.walls.GetTile(overFloor));
+        Assert.Same(brush.cfg.m_wall, brush.walls.GetTile(overNothing));
     }
 
     [Theory]
