@@ -44,9 +44,9 @@ public class ObjExplodeCfg : ScriptableObject
         item.transform.rotation = Quaternion.identity;
         item.cfg = this;
 
-        // The item returns to the pool on InitOnMap's first value only; an error, or the map being
-        // destroyed first, leaves it out.
-        item.InitOnMap(map).First().Subscribe(_ => { pooler.Return(item); }, (ex) => { }).AddTo(map);
+        // The item returns to the pool on InitOnMap's first value only, unless its explosion has
+        // returned it already; an error, or the map being destroyed first, leaves it out.
+        item.InitOnMap(map).First().Where(_ => item.gameObject.activeSelf).Subscribe(_ => { pooler.Return(item); }, (ex) => { }).AddTo(map);
     }
 
     public void Return(ObjExplode obj)

@@ -111,6 +111,12 @@ public class BoxTests : InRoom
         Assert.False(target.activeSelf);
         Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.played.Any(c => c.name == "explode"));
         Assert.True(Player.playerMoney.Value + Player.cfgCtrl.playerExp.Value > loot);
+        if (box) return;
+        var top = GameManager.Instance.mapDispatch.mapStack.Peek();
+        Assets.gameStatus.gameState.Value = GameState.Restart; // the map still stands
+        var spots = Enumerable.Range(0, 8).Select(i => At(i, 0)).ToList();
+        foreach (var spot in spots) Assets.breakables.PutOnMap(spot, top.transform, top);
+        Assert.Equal(8, Object.FindObjectsOfType<ObjExplode>().Count(o => spots.Contains(o.transform.position)));
     }
 
     [Theory]
