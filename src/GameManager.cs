@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour
         MessageBroker.Default.Receive<GameState>()
             .Where(s => s == GameState.Restart)
             .DelayFrame(1)
-            .Subscribe(s => OnRestart());
+            .Subscribe(s => OnRestart()).AddTo(this);
     }
 
     // Start is called before the first frame update

@@ -30,7 +30,7 @@ public class PlayerConfigControl : MonoBehaviour
                 {
                     // Rises at most one level per exp change, even when exp passes several
                     // thresholds.
-                    playerLevel.Value = Mathf.Clamp(playerLevel.Value + 1, 0, levelList.cfgs.Length);
+                    playerLevel.Value = Mathf.Clamp(playerLevel.Value + 1, 0, levelList.cfgs.Length - 1);
                 }
             }).AddTo(this);
         }

@@ -37,10 +37,11 @@ public class HudTests : Play
     public void LevelTextShowsMaxAtTheTopLevel()
     {
         NewGame();
-        foreach (var exp in new[] { 10, 30, 60, 100 }) Player.cfgCtrl.playerExp.Value = exp;
+        foreach (var exp in new[] { 10, 30, 60, 100, 150 }) Player.cfgCtrl.playerExp.Value = exp;
         Run("wait 0.2");
         Assert.Equal(1f, Ui.expBar.fillAmount, 2);
         Assert.Equal("Max", Ui.LvText.text);
+        Assert.Equal(200f, Player.playerMaxHP.Value);
     }
 
     [Fact]
@@ -77,6 +78,7 @@ public class HudTests : Play
         Run("wait 0.1");
         Assert.Equal(GameState.EndLose, State);
         Assert.True(On("EndLose"));
+        var first = GameManager.Instance;
         Run("click Restart", "wait 1");
         Assert.False(On("EndLose"));
         Assert.Empty(Player.playerItem.itemCountDic);
@@ -84,6 +86,10 @@ public class HudTests : Play
         Run("click New", "wait 4.5");
         Assert.Equal(GameState.InLevel, State);
         Assert.Equal(100, Player.playerHP.Value);
+        first.disposables.Add(new UniRx.CompositeDisposable()); // the first game's manager is gone
+        Player.OnHit(1000);
+        Run("wait 0.1", "click Restart", "wait 1");
+        Assert.NotEmpty(first.disposables);
     }
 
     [Fact]
