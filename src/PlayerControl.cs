@@ -57,8 +57,8 @@ public class PlayerControl : MonoBehaviour, IHitable
             .AddTo(disposables);
         playerMaxHP.Value = playerConfigValue.Value.hp;
         m_MoveSpeed = playerConfigValue.Value.moveSpeed;
-        // Starting money is the level's money plus the login gold.
-        playerMoney.Value = playerConfigValue.Value.money + DataStoreLogin.Instance.initGold;
+        // Starting money is the level's money plus the login gold, if there is login data.
+        playerMoney.Value = playerConfigValue.Value.money + (DataStoreLogin.Instance != null ? DataStoreLogin.Instance.initGold : 0);
         // Fires at once with the current config, so max HP, HP and speed are set again here.
         playerConfigValue.Subscribe(c => 
         {

@@ -72,7 +72,7 @@ public class WeaponManager : MonoBehaviour {
 
         // Going over the frame limit throws away the equipped weapon, not the new one, so the list
         // shrinks back to the limit.
-        if (weaponList.Count > DataStoreLogin.Instance.weaponFrameNum && weapon.Value != null) {
+        if (DataStoreLogin.Instance != null && weaponList.Count > DataStoreLogin.Instance.weaponFrameNum && weapon.Value != null) {
             RemoveWeapon(weapon.Value);
         }
         // Equips the new weapon only when nothing is held, for example on the first pickup or
