@@ -202,7 +202,7 @@ public class MainManager : MonoBehaviour
     public void SwitchScene(string sceneName, MapManager map)
     {
         // Requests while a switch is pending are dropped, so only the first one runs.
-        if (gameStatus.gameState.Value == GameState.PreLoading) { return; }
+        if (gameStatus.gameState.Value == GameState.PreLoading || gameStatus.gameState.Value == GameState.Loading) { return; }
         gameStatus.gameState.Value = GameState.PreLoading;
         
         // The 0.3 second delay happens before the scene load starts.

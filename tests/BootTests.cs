@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using TMPro;
+using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -63,13 +64,16 @@ public class BootTests : Play
     {
         Start();
         Assets.bossHp.prop.Value = 5;
-        Run("wait 0.5", "click New", "wait 0.5");
+        Run("wait 0.5");
+        // A second switch asked for while the first one loads is dropped.
+        Assets.gameStatus.gameState.Where(s => s == GameState.Loading).First().Subscribe(_ => MainManager.Instance.SwitchMenu());
+        Run("click New", "wait 1");
         Assert.Equal(0, Assets.bossHp.prop.Value);
         Assert.StartsWith("CutScene", GameManager.Instance.mapDispatch.mapStack.Peek().name);
         Assert.Equal("1 - 1", Text("LevelText"));
         Assert.False(GameManager.Instance.gameUI.gameObject.activeSelf);
         Assert.Contains(UnityEngine.Analytics.AnalyticsEvent.sent, e => e.levelName == "0_0");
-        Run("wait 4");
+        Run("wait 3.5");
         Assert.Equal(GameState.InLevel, State);
         Assert.StartsWith("Map-Dungeon", GameManager.Instance.mapDispatch.mapStack.Peek().name);
         Assert.True(GameManager.Instance.gameUI.gameObject.activeSelf);
