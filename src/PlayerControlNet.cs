@@ -24,7 +24,6 @@ public class PlayerControlNet : NetworkBehaviour
     {
         Debug.Log("b Awake" + isLocalPlayer);
         player = GetComponent<PlayerControl>();
-        playerPos.Init(player.gameObject);
     }
 
     [Command]
@@ -98,6 +97,7 @@ public class PlayerControlNet : NetworkBehaviour
               })
               .AddTo(this);
         VCamSwitch.Instance.BindPlayer(transform);
+        playerPos.Init(player.gameObject);
         localPlayer.prop.Value = player;
     }
 

@@ -22,5 +22,9 @@ public class NetworkTests : Play
         Run("move 0 0", "wait 0.1");
         Assert.Equal(Vector2.zero, p._MoveAxis.Value);
         Assert.Equal(p.transform.position, Assets.playerPos.prop.Value);
+        var network = Object.FindObjectOfType<MyNetworkManager>();
+        Object.Instantiate(network.playerPrefab, new Vector3(9, 9, 0), Quaternion.identity); // another player's copy
+        Run("wait 0.1");
+        Assert.Equal(p.transform.position, Assets.playerPos.prop.Value);
     }
 }
