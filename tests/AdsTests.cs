@@ -38,10 +38,10 @@ public class AdsTests : Play
         Assert.Equal(1, ends);
         Player.OnHit(1000);
         Run("wait 0.1");
-        bool? revived = null;
-        Object.FindObjectOfType<AdsButtonObservable>().OnAdsClickRewardObservable().Subscribe(b => revived = b);
+        var revived = new System.Collections.Generic.List<bool>();
+        Object.FindObjectOfType<AdsButtonObservable>().OnAdsClickRewardObservable().Subscribe(revived.Add);
         Run("click AdRevive");
-        Assert.True(revived);
+        Assert.Equal(new[] { true }, revived);
     }
 
     [Fact]

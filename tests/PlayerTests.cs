@@ -9,8 +9,11 @@ public class PlayerTests : InRoom
         NewGameInRoom();
         var p = Player;
         Assert.Equal((100f, 100f, 5f, 120), (p.playerHP.Value, p.playerMaxHP.Value, p.m_MoveSpeed, p.playerMoney.Value)); // money 20 + login gold 100
+        var levelUp = p.GetComponentInChildren<LevelUpTrigger>().anim.gameObject;
+        levelUp.SetActive(false);
         p.cfgCtrl.playerExp.Value = 10;
         Assert.Equal((1, 120f, 120f, 6f), (p.cfgCtrl.playerLevel.Value, p.playerHP.Value, p.playerMaxHP.Value, p.m_MoveSpeed));
+        Assert.True(levelUp.activeSelf); // the first level-up plays
         Put(At(1, 1));
         Run("move 1 0", "wait 0.25", "move 0 0", "wait 0.1");
         Assert.InRange(p.transform.position.x - At(1, 1).x, 1.2f, 1.8f);
