@@ -42,6 +42,11 @@ public class AnalyticManager : MonoBehaviour {
         RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+    }
+
     void HandleRemoteUpdate()
     {
         adsEnable = RemoteSettings.GetBool("AdsEnable", defaultAdsEnable);

@@ -32,9 +32,9 @@ public class BoomerangBullet : PlayerBulletBase
         state = FollowState.idle;
         rb.velocity = transform.right * cfg.speed;
 
-        // The timer is tied to this object, not to each flight, so a pooled bullet that is rented
-        // again still keeps older pending timers.
-        Observable.Timer(TimeSpan.FromSeconds((double)BoomerangFollow.idleTime))
+        // The timer stops when the bullet is disabled, so a pooled bullet that is rented again keeps
+        // no timer of an earlier flight.
+        Observable.Timer(TimeSpan.FromSeconds((double)BoomerangFollow.idleTime)).TakeUntilDisable(this)
             .Subscribe(_ =>
             {
                 BackPlayer();

@@ -17,8 +17,8 @@ public class CoverScrollObj : PoolableBase
 
     public override void OnBeforeRent()
     {
-        // Each rent adds a new subscription, and AddTo ends it only when the object is destroyed.
-        CoverManager.Instance.camSpeed.Subscribe(s => { OnCamSpeedChange(s); })
+        // Each rent adds a subscription that ends when the object is returned (disabled) or destroyed.
+        CoverManager.Instance.camSpeed.TakeUntilDisable(this).Subscribe(s => { OnCamSpeedChange(s); })
         .AddTo(this);
     }
     public override void OnBeforeReturn()

@@ -94,7 +94,7 @@ public class DataStoreLogin : ScriptableObject
 	static void LoadFromJSON(string path)
 	{
 		Debug.Log("LoadFromJSON " + path);
-		if (!_instance)
+		if (_instance)
 		{
 			DestroyImmediate(_instance);
 		}
