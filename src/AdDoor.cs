@@ -47,18 +47,18 @@ public class AdDoor : EKeyDoor
         }
     }
 
-    private void OnAdsStateChange(AdsState item1, AdsResult item2)
+    private void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        Debug.Log("OnAdsStateChange " + item1 + " " + item2);
+        Debug.Log("OnAdsStateChange " + state + " " + result);
 
         // Only Closed is acted on; Started events pass through with no effect.
-        if (item1 == AdsState.Closed)
+        if (state == AdsState.Closed)
         {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(AdsType.replayLevel);
             }
-            if(item2 == AdsResult.Rewarded)
+            if(result == AdsResult.Rewarded)
             {
                 OnAdsRewarded();
             }

@@ -79,15 +79,15 @@ public class AdsBox : Box
         return string.Empty;
     }
 
-    void OnAdsStateChange(AdsState item1, AdsResult item2)
+    void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        if (item1 == AdsState.Closed)
+        if (state == AdsState.Closed)
         {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(AdsType.AdBox);
             }
-            if (item2 == AdsResult.Rewarded)
+            if (result == AdsResult.Rewarded)
             {
                 // Reward is delayed 0.5 seconds after the ad closes.
                 Observable.Timer(System.TimeSpan.FromSeconds(0.5)).Subscribe(_ =>

@@ -61,15 +61,15 @@ public class AdsButton : MonoBehaviour
         }
     }
 
-    private void OnAdsStateChange(AdsState item1, AdsResult item2)
+    private void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        if (item1 == AdsState.Closed)
+        if (state == AdsState.Closed)
         {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(adsType);
             }
-            if (item2 == AdsResult.Rewarded)
+            if (result == AdsResult.Rewarded)
             {
                 OnAdsRewarded();
             }

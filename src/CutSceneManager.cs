@@ -46,9 +46,9 @@ public class CutSceneManager : MonoBehaviour
         }
     }
 
-    private void OnAdsStateChange(AdsState item1, AdsResult item2)
+    private void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        if (item1 == AdsState.Closed) {
+        if (state == AdsState.Closed) {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(AdsType.end);
