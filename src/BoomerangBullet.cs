@@ -34,7 +34,7 @@ public class BoomerangBullet : PlayerBulletBase
 
         // The timer stops when the bullet is disabled, so a pooled bullet that is rented again keeps
         // no timer of an earlier flight.
-        Observable.Timer(TimeSpan.FromSeconds((double)BoomerangFollow.idleTime)).TakeUntilDisable(this)
+        Observable.Timer(TimeSpan.FromSeconds(BoomerangFollow.idleTime)).TakeUntilDisable(this)
             .Subscribe(_ =>
             {
                 BackPlayer();

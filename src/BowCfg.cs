@@ -74,7 +74,7 @@ public class BowCfg : WeaponCfg
         // Skip(1) drops the value the property sends when this is set up, in a level or not.
         gun._FirePress.Skip(1)
           .Where(b => !b && gameStatus.gameState.Value == GameState.InLevel)
-          .ThrottleFirst(TimeSpan.FromSeconds((double)fireInterval))
+          .ThrottleFirst(TimeSpan.FromSeconds(fireInterval))
           .Subscribe(_ =>
           {
               gun.Fire(wMgr);

@@ -10,7 +10,7 @@ public class ChooseAdsBoxCfg : ChooseBoxCfg {
         {
             // The weights are ignored here and the first prefab entry is always used.
             var adsCube = prefabs[0].prefab;
-            Box box = (Box)UnityEngine.Object.Instantiate(adsCube, parent);
+            Box box = UnityEngine.Object.Instantiate(adsCube, parent);
             box.transform.localPosition = pos;
             box.Init();
         }        

@@ -18,7 +18,7 @@ public class ChooseBoxCfg : ScriptableObject
     {
         Box prefab = RandomBox(prefabs);
         // Each call creates a new instance, and no pool is used for these.
-        var box = (Box)UnityEngine.Object.Instantiate(prefab, parent);
+        var box = UnityEngine.Object.Instantiate(prefab, parent);
         box.transform.localPosition = pos;
         box.Init();
     }

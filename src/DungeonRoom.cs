@@ -58,7 +58,7 @@ public class DungeonRoom : MapSettings
 
         if (exitPrefab != null)
         {
-            GameObject obj = Instantiate(exitPrefab, new Vector3(dungeon.goalRoom.x * tileScaling, dungeon.goalRoom.y * tileScaling, 0), Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(exitPrefab, new Vector3(dungeon.goalRoom.x * tileScaling, dungeon.goalRoom.y * tileScaling, 0), Quaternion.identity);
             obj.transform.parent = transform;
         }
 
@@ -204,7 +204,7 @@ public class DungeonRoom : MapSettings
                 {
                     var spawnObject = spawnedObjectLocations[i];
                     // The 0.5 offset moves the object from the cell's corner towards its middle.
-                    GameObject instantiatedObject = Instantiate(doorPrefab, new Vector3(spawnObject.x * tileScaling + 0.5f, spawnObject.y * tileScaling + 0.5f, 0), Quaternion.identity) as GameObject;
+                    GameObject instantiatedObject = Instantiate(doorPrefab, new Vector3(spawnObject.x * tileScaling + 0.5f, spawnObject.y * tileScaling + 0.5f, 0), Quaternion.identity);
                     // The rotation is -90 * (asDoor - 1) degrees: 1 gives 0, 2 gives -90, 3 gives
                     // -180 and 4 gives -270.
                     instantiatedObject.transform.Rotate(Vector3.forward * (-90.0f * (spawnedObjectLocations[i].asDoor - 1)));

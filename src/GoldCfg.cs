@@ -18,7 +18,7 @@ public class GoldCfg : ItemCfg
         var goldPrefab = itemOnMapPrefab as GoldOnMap;
         if (goldPool == null && goldPrefab != null) {
             Debug.Log("goldPool init");
-            goldPool = new ActorPooler<GoldOnMap>(itemOnMapPrefab as GoldOnMap);
+            goldPool = new ActorPooler<GoldOnMap>(goldPrefab);
             goldPool.PreloadAsync(3, 1).Subscribe();
         }
     }

@@ -14,7 +14,7 @@ public class MapDoorCfg : ScriptableObject {
     {
         // Every map has the same chance; maps must not be empty.
         int index = UnityEngine.Random.Range(0, maps.Length);
-        MapManager map = maps[index] as MapManager;
+        MapManager map = maps[index];
         return map;
     }
 }

@@ -38,10 +38,9 @@ public class ObjExplode : MonoBehaviour, IAttackable {
         Init();
         // The returned stream fires on Restart or PreLoading; the caller can use it to tear down
         // the prop placed on the map.
-        var r = ((IMessageReceiver)MessageBroker.Default).Receive<GameState>()
-                    .Where((GameState s) => s == GameState.Restart || s == GameState.PreLoading)
-                    .Select((GameState _) => Unit.Default);
-        return r;
+        return MessageBroker.Default.Receive<GameState>()
+                    .Where(s => s == GameState.Restart || s == GameState.PreLoading)
+                    .Select(_ => Unit.Default);
     }
 
     bool isShaking;

@@ -16,7 +16,7 @@ public class OilCfg : ItemCfg
     {
         var oilPrefab = itemOnMapPrefab as GoldOnMap;
         if (oilPool == null && oilPrefab != null) {
-            oilPool = new ActorPooler<GoldOnMap>(itemOnMapPrefab as GoldOnMap);
+            oilPool = new ActorPooler<GoldOnMap>(oilPrefab);
             oilPool.PreloadAsync(3, 1).Subscribe();
         }
     }

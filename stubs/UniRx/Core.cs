@@ -69,10 +69,8 @@ namespace UniRx
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public interface IMessageReceiver { IObservable<T> Receive<T>(); }
-
     // Messages go to the receivers of exactly their type.
-    public class MessageBroker : IMessageReceiver
+    public class MessageBroker
     {
         public static MessageBroker Default { get; private set; } = new MessageBroker();
         static MessageBroker() { Host.Resetting += () => Default = new MessageBroker(); }
