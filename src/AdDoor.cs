@@ -110,7 +110,7 @@ public class AdDoor : EKeyDoor
 
         anim.SetTrigger("open");
 
-        Observable.Timer(System.TimeSpan.FromSeconds(1 * 4.2f)).Subscribe(_ =>
+        Observable.Timer(System.TimeSpan.FromSeconds(4.2f)).Subscribe(_ =>
         {
             AfterAnim();
         });

@@ -113,12 +113,12 @@ public class MainManager : MonoBehaviour
         if (model.IsEnd())
         {
             MainPlayer.Instance.gameObject.SetActive(false);
-            this.SwitchScene($"End", null);
+            this.SwitchScene("End", null);
         }
         else
         {
             MapManager map = model.mapLevel.Value.cutSceneDoor.RandomMap();
-            this.SwitchScene($"Game", map);
+            this.SwitchScene("Game", map);
         }
     }
 
@@ -136,7 +136,7 @@ public class MainManager : MonoBehaviour
         }
         else
         {
-            this.SwitchScene($"Game", model.GetGameMap());
+            this.SwitchScene("Game", model.GetGameMap());
         }
     }
 
@@ -206,8 +206,7 @@ public class MainManager : MonoBehaviour
         gameStatus.gameState.Value = GameState.PreLoading;
         
         // The 0.3 second delay happens before the scene load starts.
-        TimeSpan ts = TimeSpan.FromSeconds(0.3f);
-        Observable.Timer(ts).Subscribe(_ => {
+        Observable.Timer(TimeSpan.FromSeconds(0.3f)).Subscribe(_ => {
             SwitchSceneAsync(sceneName, map);
             this.SetPlayerMotion(map);
         });        

@@ -107,13 +107,11 @@ public class PlayerControlNet : NetworkBehaviour
     /// </summary>
     private int V2Int(Vector2 v)
     {
-        int i = 0;
         // Only values from -1.28 to 1.27 survive; outside that range the byte cast wraps and the
         // sign flips.
         byte x = (byte)(Mathf.RoundToInt(v.x * 100) + 128);
         byte y = (byte)(Mathf.RoundToInt(v.y * 100) + 128);
-        i = x << 8 | y;
-        return i;
+        return x << 8 | y;
     }
 
     private Vector2 Int2V2(int i)

@@ -61,12 +61,10 @@ public class WeaponManagerMain : MonoBehaviour {
     }
 
     private int V2Int(Vector2 v) {
-        int i = 0;
         // Packs x and y, each rounded to hundredths plus 128, into one byte apiece: x in bits 8 to
         // 15, y in bits 0 to 7. For example (0.5, -1) gives (178<<8)|28. Only components from
         // -1.28 to 1.27 survive the round trip; anything larger wraps around.
-        i = (byte)(Mathf.RoundToInt(v.x * 100) + 128) << 8 | (byte)(Mathf.RoundToInt(v.y * 100) + 128);
-        return i;
+        return (byte)(Mathf.RoundToInt(v.x * 100) + 128) << 8 | (byte)(Mathf.RoundToInt(v.y * 100) + 128);
     }
     private Vector2 Int2V2(int i) {
         Vector2 v;

@@ -66,10 +66,8 @@ public class WeaponManagerNet : NetworkBehaviour
     }
 
     private int V2Int(Vector2 v) {
-        int i = 0;
         // Same packing as in WeaponManagerMain, so both ends decode with Int2V2.
-        i = (byte)(Mathf.RoundToInt(v.x * 100) + 128) << 8 | (byte)(Mathf.RoundToInt(v.y * 100) + 128);
-        return i;
+        return (byte)(Mathf.RoundToInt(v.x * 100) + 128) << 8 | (byte)(Mathf.RoundToInt(v.y * 100) + 128);
     }
     private Vector2 Int2V2(int i) {
         Vector2 v;

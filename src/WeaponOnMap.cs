@@ -15,7 +15,4 @@ public class WeaponOnMap : ItemOnMap {
         }
     }
 
-    public WeaponOnMap() {
-    }
-
 }
