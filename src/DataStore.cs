@@ -67,7 +67,7 @@ public class DataStore : ScriptableObject
         SaveToJSON();
     }
 
-	public static void LoadFromJSONorDefault(DataStore temple)
+	public static void LoadFromJSONorDefault(DataStore template)
 	{
 		var path = Utility.SavedDataPath("DataStore" + version);
 		if (File.Exists(path))
@@ -77,7 +77,7 @@ public class DataStore : ScriptableObject
 		else
 		{
 			Debug.Log("LoadDefault , file not exist" + path);
-			InitializeFromDefault(temple);
+			InitializeFromDefault(template);
 		}
 	}
 

@@ -71,7 +71,7 @@ public class DataStoreLogin : ScriptableObject
 		}
 	}
 
-	public static void LoadFromJSONorDefault(DataStoreLogin temple)
+	public static void LoadFromJSONorDefault(DataStoreLogin template)
 	{
 		var path = Utility.SavedDataPath("DataStoreLogin" + version);
 		if (File.Exists(path))
@@ -81,7 +81,7 @@ public class DataStoreLogin : ScriptableObject
 		else
 		{
 			Debug.Log("LoadDefault , file not exist" + path);
-			InitializeFromDefault(temple);
+			InitializeFromDefault(template);
 		}
 	}
 

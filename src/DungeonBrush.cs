@@ -55,13 +55,13 @@ public class DungeonBrush : MonoBehaviour
                 var tileType = map[x, y].type;
 
                 // Codes not listed here leave the cell unpainted; a null MapTile throws.
-                if (tileType == 1
-                    || tileType == 3)
+                if (tileType == Dungeon.roomFloor
+                    || tileType == Dungeon.pathFloor)
                 {
                     var pos = new Vector3Int(x, y, 0);
                     PaintFloor(pos);
                 }
-                else if (tileType == 2
+                else if (tileType == Dungeon.wall
                     || tileType == 4
                     || tileType == 5
                     || tileType == 6

@@ -24,11 +24,11 @@ public class WeaponFrameScroll : MonoBehaviour
         // Only slots at or above the player's unlocked frame count get a label; when the login
         // store is absent every slot is left blank.
         if (DataStoreLogin.Instance != null && ind >= DataStoreLogin.Instance.weaponFrameNum) {
-            int tt = cfg.GetFrameCfg(ind - cfg.initWeaponFrame + 1);
-            if (tt > 0) {
+            int day = cfg.GetFrameCfg(ind - cfg.initWeaponFrame + 1);
+            if (day > 0) {
                 // A label appears only when the config value is positive, and the shown number is
                 // that value plus one.
-                t = I18n.__("WeaponSlot3", tt + 1);
+                t = I18n.__("WeaponSlot3", day + 1);
             }
         }
         return t;
