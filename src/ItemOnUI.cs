@@ -1,3 +1,4 @@
+using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,16 +31,18 @@ public class ItemOnUI : MonoBehaviour
         descItem.OnClick(new ItemDes(cfg.nameKey, cfg.descKey));
     }
 
+    IDisposable countSubscription;
+
     /// <summary>
-    /// Each call adds another count subscription bound to this object; a pooled slot that is reused
-    /// keeps its earlier ones as well.
+    /// Each call drops the previous count subscription, so a reused slot follows only its new entry.
     /// </summary>
     public void Set(ItemCfgAndNum cfgNum)
     {
         cfg = cfgNum.cfg;
         pic.sprite = cfg.icon;
 
-        cfgNum.num.Subscribe(n => SetCount(n)).AddTo(this);
+        countSubscription?.Dispose();
+        countSubscription = cfgNum.num.Subscribe(n => SetCount(n)).AddTo(this);
     }
 
     public void Set(Weapon w)
@@ -47,7 +50,8 @@ public class ItemOnUI : MonoBehaviour
         cfg = w.cfg;
         pic.sprite = cfg.icon;
 
-        w.num.Subscribe(n => SetCount(n)).AddTo(this);
+        countSubscription?.Dispose();
+        countSubscription = w.num.Subscribe(n => SetCount(n)).AddTo(this);
     }
 
 
